@@ -1,0 +1,7 @@
+using System.IO.IsolatedStorage;
+using LitJson;
+using UnityEngine;
+
+public class rsqGameCircleEndDragHead : rsqGameCircleEndable
+{
+}

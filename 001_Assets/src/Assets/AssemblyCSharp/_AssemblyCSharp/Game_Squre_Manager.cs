@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class rsqGameSqureManager : MonoBehaviour
+{
+	void Start ()
+	{
+	
+	}
+	
+	void Update ()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class scnOnlineGameResult_Master : rsqUnity
+{
+
+}

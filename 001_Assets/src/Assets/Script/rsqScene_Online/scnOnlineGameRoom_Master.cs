@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class scnOnlineGameRoom_Master : rsqUnity
+{
+
+}

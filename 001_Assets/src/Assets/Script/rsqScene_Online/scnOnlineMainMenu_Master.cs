@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class scnOnlineMainMenu_Master : rsqUnity
+{
+
+}

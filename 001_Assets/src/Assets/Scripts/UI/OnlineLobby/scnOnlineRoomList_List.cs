@@ -1,0 +1,8 @@
+using UnityEngine;
+using LitJson;
+using rsqCutUnity;
+
+public class scnOnlineRoomList_List : rsqSlidable
+{
+
+}

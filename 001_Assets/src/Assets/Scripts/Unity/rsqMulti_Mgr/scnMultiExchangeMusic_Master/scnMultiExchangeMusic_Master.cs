@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//------------------------------------------------------------------------------
+public class scnMultiExchangeMusic_Master : rsqUnity
+{
+}

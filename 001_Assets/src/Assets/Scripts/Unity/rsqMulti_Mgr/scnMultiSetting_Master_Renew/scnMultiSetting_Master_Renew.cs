@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//------------------------------------------------------------------------------
+public class scnMultiSetting_Master_Renew : rsqUnity
+{
+}

@@ -1,0 +1,7 @@
+public enum POPUP_RETURN
+{
+	NONE = 0,
+	END,
+	BTN_OK_YES,
+	BTN_CANCEL_NO,
+}

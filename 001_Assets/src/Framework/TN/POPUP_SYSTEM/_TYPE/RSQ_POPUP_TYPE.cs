@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public enum POPUP_TYPE
+{
+	NONE = 0,
+
+	INFO,
+	OK_CANCEL,
+	YES_NO,
+
+	LOADING,
+	DOWNLOADING,
+	GAME_PAUSE,
+
+	LOGIN,
+	JOIN,
+	FIND_PW,
+	CHANGE_PW,	
+	DEVICE_AUTH,
+}

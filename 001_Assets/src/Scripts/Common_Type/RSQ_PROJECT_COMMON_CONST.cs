@@ -1,0 +1,7 @@
+public enum SONG_CATEGORY
+{
+	CLASSIC = 0, 
+	POP,
+	OST,
+	NUM,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class rsqLightController : rsqUnity {
+
+	//////////////////////////////////////////////////////////////////////// unity event
+	protected override void Initialize() {
+	}
+}

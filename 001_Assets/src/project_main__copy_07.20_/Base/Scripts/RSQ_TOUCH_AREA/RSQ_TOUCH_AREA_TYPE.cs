@@ -1,0 +1,13 @@
+public enum TOUCH_AREA_TYPE
+{
+    AABB = 0,
+    CIRCLE,
+}
+
+public enum TOUCH_AREA_PROJECTION_TYPE
+{
+	Front_Only = 0,
+	Back_Only,
+	Center_Only,
+	Front_to_Back,
+}
