@@ -1,9 +1,5 @@
 using UnityEngine;
 
-using Sw_dalmenix;
-using Sw_dalmenix.Scene;
-using Sw_dalmenix.GUI;
-using Sw_dalmenix.Element;
 
 using System;
 using System.IO; //Stream

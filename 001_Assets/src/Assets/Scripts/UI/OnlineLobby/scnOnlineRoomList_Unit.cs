@@ -1,6 +1,5 @@
 using UnityEngine;
 using LitJson;
-using rsqCutUnity;
 
 public class scnOnlineRoomList_Unit : rsqUnity
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using rsqnetwork;
 
 // --------------------------------------------------
 // Name : scnShopMaster_Point_Renew

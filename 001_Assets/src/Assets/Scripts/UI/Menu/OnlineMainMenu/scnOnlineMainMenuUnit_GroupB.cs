@@ -1,6 +1,4 @@
 using UnityEngine;
-using rsqCutUnity;
-using rsqTouch;
 
 public class scnOnlineMainMenuUnit_GroupB : rsqUnity
 {

@@ -11,4 +11,3 @@ public enum SCROLL_EVENT
 	UP,
 }
 
-public delegate void STATE_FUNC();
