@@ -188,6 +188,22 @@ public class rsqUnity : rsqBasicObject
         m_bChangeState = true;
     }
 
+    /* ChangeObjState(상태 변경 함수): _delay초 뒤에 변경, _bReenter가 false면 지금 상태로는 바꾸지 않음 */
+    public void ChangeObjState(int _nextState, float _delay, bool _bReenter)
+    {
+        if (!_bReenter && _nextState == m_curState) return;
+
+        if (_delay <= 0.0f) ChangeObjState(_nextState);
+        else StartCoroutine(CrtChangeObjState(_nextState, _delay));
+    }
+
+    /* 지연된 상태 변경 */
+    private IEnumerator CrtChangeObjState(int _nextState, float _delay)
+    {
+        yield return new WaitForSeconds(_delay);
+        ChangeObjState(_nextState);
+    }
+
     /* 현재 객체의 상태값 반환 */
     public int GetObjState()
     {
@@ -276,8 +292,8 @@ public class rsqUnity : rsqBasicObject
     }
 
     /* 모달 옵션 사용 */
-    public void SetModalOption(bool bIgnoreModal)
+    public void SetModalOption(bool isModal)
     {
-        m_bIgnoreModal = bIgnoreModal;
+        m_bIgnoreModal = isModal;
     }
 }

@@ -202,7 +202,10 @@ public class rsqTUX_ObjectBase : MonoBehaviour{
 			}
 		}
 	}
-	/** UI를 강제로 켜고, 켜질수 없게 막은 상태를 해제한다. */
+	/** UI를 강제로 켜고, 켜질수 없게 막은 상태를 해제한다. (인자 없이 부르면 강제로 켠다) */
+	public void Show_RenderUnlock(){
+		Show_RenderUnlock( true );
+	}
 	public void Show_RenderUnlock( bool bForce ){
 		AllocRenderer();
 		if( showWhenStart == true || bForce == true ){

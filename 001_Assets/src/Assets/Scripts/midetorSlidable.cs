@@ -12,7 +12,24 @@ public class midetorSlidable : midetorUnity{
 		ST_AUTO_INDEX_MOVING,
 		ST_LIVE_OUT,
 		ST_LOCK,
-		ST_READY
+		ST_READY,
+
+		// compared with by subclasses, never entered here
+		ST_P_02_PURCHASE,
+		ST_P_03_START_DOWNLOAD,
+		ST_P_04_DOWNLOADING,
+		BTN_IN,
+		BTN_OUT,
+		IDLE_0,
+
+		// the states above under the names subclasses use
+		LIVE = ST_LIVE,
+		IDLE_1 = ST_LIVE,
+		MAIN = ST_LIVE,
+		ST_IDLE = ST_LIVE,
+		ST_ROTATE = ST_LIVE,
+		ST_START_ANIMATION = ST_LIVE_IN,
+		ST_EVENT_MOVING = ST_LIVE_OUT,
 	};
 
 	protected bool m_bInitInReadyLiveInState;

@@ -23,6 +23,8 @@ public class scnMainMenu_Master : midetorUnity
         ST_INFO_GAME_QUIT,        
         ST_MULTI__INFO_HOST_OR_GUEST,
         ST_LIVE_OUT,        
+
+        ST_GAME_START = ST_LIVE,   // scnMainMenu_List: the menu takes touches
     }
 
     public midetorSceneSystem sceneSystem;

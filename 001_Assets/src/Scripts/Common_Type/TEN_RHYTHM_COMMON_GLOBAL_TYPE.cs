@@ -15,4 +15,7 @@ public enum PLAY_RANK
     C,
     F,
     NUM,
+
+    // the same values under the names other files use
+    MAX = NUM,
 }

@@ -27,6 +27,10 @@ public enum SQUARE_TOUCH_STATE
 	UP,
 	ROLL_OUT,
 	LOCK,
+
+	// states rsqGameSquare switches on beside the ones above
+	NONE,
+	SELECTED,
 }
 
 public enum TUTORIAL_GAME_MSG
@@ -76,6 +80,9 @@ public enum POPUP_VIEW_TYPE
 public enum WEB_CONNECT_TYPE
 {
 	WWW = 0,
+
+	// the same values under the names other files use
+	DEFAULT = WWW,
 };
 
 public enum WWW_DATA_TYPE
@@ -98,6 +105,10 @@ public enum SONG_PURCHASE_WAY
 	PURCHASED,
 
 	NUM,
+
+	// the same values under the names other files use
+	NOT_YET = NOT_PURCHASE,   // MUSIC_PURCHASE
+	point = NOT_PURCHASE,     // PURCHASE_WAY: still to be bought with points
 }
 
 // All, Free Only, Popular, etc...

@@ -20,6 +20,9 @@ public class rsqResource
 	
 	private bool m_bLoadAsyncComplete;
 	private bool m_bProcessImage;
+
+	// Load's int result under the name midetorGameNoteManager compares with
+	public static class RESOURCE_LOAD_RETURN { public const int SUCCESS = rsqDefine.RETURN__OK; }
     
 	// constructor
 	private rsqResource() {
@@ -172,6 +175,12 @@ public class rsqResource
 		}
 
 		return 0;
+	}
+
+	// without a load key : -1, as the callers without one pass it
+	public int LoadImage(string fileName, int resSrcType, string expansion, bool bFromFirstInternal,
+		FUNC_RESOURCE__ADJUST_IMAGE func, int width, int height){
+		return LoadImage(fileName, resSrcType, expansion, bFromFirstInternal, func, width, height, -1);
 	}
 
 	public void SetImageProcess() {

@@ -4,6 +4,9 @@ using LitJson;
 
 public class rsqNoteList
 {
+	// Parse's result under the name midetorGameNoteManager compares with
+	public enum RETURN { SUCCESS = rsqDefine.RETURN__OK }
+
 	/**
 	 *  +-------------+
 	 *  + Constructor +

@@ -96,6 +96,12 @@ public class rsqTimeMgr
         return (totalBar - m_startTotalBar) * m_secPerBar + m_tStart;
     }
 
+    //rsqNoteData.GetTotalBar()의 double 마디 위치를 그대로 받아 float 시간으로 돌려준다 (rsqGameNoteDrag 계열)
+    public float GetNoteTime(double totalBar)
+    {
+        return (float)((totalBar - m_startTotalBar) * m_secPerBar + m_tStart);
+    }
+
     public double GetCurrentSecPerBar()
     {
         return m_secPerBar;

@@ -150,6 +150,12 @@ public class midetorTUX_AnimationUnit
         return new midetorTUX_AnimationTimerParam(TUX_ANIMATION_TIMER.ACC_CURVE, timeOffset, timeLength, acc, 0.0f, 0.0f, 0.0f);
     }
 
+    // acc 없이 부르면 끝으로 갈수록 느려지는 커브 (acc -1)
+    public static midetorTUX_AnimationTimerParam MakeTimer_AccCurve(float timeOffset, float timeLength)
+    {
+        return MakeTimer_AccCurve(timeOffset, timeLength, -1.0f);
+    }
+
     public static midetorTUX_AnimationTimerParam MakeTimer_Elastic(float timeOffset, float timeLength, float timeElasticRatio, float valueElasticRatio)
     {
         return new midetorTUX_AnimationTimerParam(TUX_ANIMATION_TIMER.ELASTIC_1_POINT, timeOffset, timeLength, 0.0f, timeElasticRatio, valueElasticRatio, 0.0f);

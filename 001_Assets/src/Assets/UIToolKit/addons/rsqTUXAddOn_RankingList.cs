@@ -394,7 +394,7 @@ public class rsqTUX_AddOn_RankingList : rsqTUX_SlideListAddOn
 		// ------------------------------
 		if( bProc == true )
 		{
-			if( GetObjState() == STATE.BTN_IN || GetObjState() == STATE.BTN_OUT )
+			if( GetObjState() == (int)STATE.BTN_IN || GetObjState() == (int)STATE.BTN_OUT )
 			{
 				rsqTUX_ButtonGroup	btnParent	=	(rsqTUX_ButtonGroup)param[0];
 
@@ -437,7 +437,7 @@ public class rsqTUX_AddOn_RankingList : rsqTUX_SlideListAddOn
 				break;
 
 			case TUX_MAIN_GROUP_EVENT.UNLOCK:
-				ChangeObjState(STATE.LIVE);
+				ChangeObjState((int)STATE.LIVE);
 				break;
 		}
 	}

@@ -215,7 +215,7 @@ public class rsqTUX_AddOn_RecordList : rsqTUX_SlideListAddOn
 				break;
 
 			case TUX_MAIN_GROUP_EVENT.UNLOCK:
-				ChangeObjState(STATE.LIVE);
+				ChangeObjState((int)STATE.LIVE);
 				break;
 		}
 	}

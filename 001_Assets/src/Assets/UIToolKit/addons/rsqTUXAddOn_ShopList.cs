@@ -288,7 +288,7 @@ public class rsqTUX_AddOn_ShopList : rsqTUX_SlideListAddOn
 		// 구매 시도
 		if( bProc == true )
 		{
-			if( GetObjState() == STATE.BTN_IN || GetObjState() == STATE.BTN_OUT )
+			if( GetObjState() == (int)STATE.BTN_IN || GetObjState() == (int)STATE.BTN_OUT )
 			{
 				if( rsqFileSaveData.I.IS_GUEST_USER )
 				{
@@ -332,7 +332,7 @@ public class rsqTUX_AddOn_ShopList : rsqTUX_SlideListAddOn
 				break;
 
 			case TUX_MAIN_GROUP_EVENT.UNLOCK:
-				ChangeObjState(STATE.LIVE);
+				ChangeObjState((int)STATE.LIVE);
 				break;
 		}
 	}
@@ -456,7 +456,7 @@ public class rsqTUX_AddOn_ShopList : rsqTUX_SlideListAddOn
 					rsqApplication.I.NATIVE.BackgroundNetworking( send_packet, NETWORK_PACKET_TYPE.GET_USER_POINT, new FUNC_BACKGROUND_WEB_CONNECTION( UpdateUserPoint ) );
 				}
 
-			ChangeObjState(STATE.LIVE);
+			ChangeObjState((int)STATE.LIVE);
 			}
 		}
 	}

@@ -6,6 +6,9 @@ public enum QUEST_GET_TYPE
 	OPEN,
 	PASS,
 	CLEARED,
+
+	// the same values under the names other files use
+	LOCKED = CLOSED,
 }
 
 public enum QUEST_NAME

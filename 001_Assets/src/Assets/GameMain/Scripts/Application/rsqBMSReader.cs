@@ -4,6 +4,9 @@ using System;
 
 public class rsqBMSReader {
 	
+	// Load's result under the name midetorGameNoteManager compares with
+	public enum RETURN { SUCCESS = rsqDefine.RETURN__OK }
+	
 	private string m_genre;
 	private string m_title;
 	private string m_artist;

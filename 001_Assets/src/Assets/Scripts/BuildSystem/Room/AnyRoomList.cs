@@ -108,6 +108,9 @@ public class AnyRoomList
 	private bool							m_bRoomRefreshed;									// 서버와 통신된 방 정보가 갱신 되었는지
 	private List<int>						m_lRoom_Mark	= new List<int>() ;					// Refresh 된 Mark 하기 
 
+	// room states under the name AnyClient uses (SetRoom's byte): a room just created waits for its players
+	public enum ROOM_STATUS : byte { CREATING = (byte)ANY_ROOM_STATUS.WAIT }
+
 	private AnyRoomList()
 	{
 		m_lRoom.Clear();

@@ -556,6 +556,12 @@ public class midetorTouchData
 	public float m_aabbHeight_Half;
 	public float m_circleRadius;
 
+	// m_type's values under the names rsqInput compares with
+	public static class E_TouchType
+	{
+		public const TOUCH_AREA_TYPE E_TT__AABB = TOUCH_AREA_TYPE.AABB;
+	}
+
 	public midetorTouchData( Vector3 posWorld, int touchID, float aabbWidth, float aabbHeight )
 	{
 		// change position

@@ -17,6 +17,12 @@ public static class rsqFunc
 		}
 	}
 	
+	// Normal-Binary Itplation by ratio (0 = A, 1 = B)
+	public static float Interpolation(float A, float B, float ratio)
+	{
+		return Interpolation(A, B, ratio, 1.0f);
+	}
+	
 	// Normal-Ternary Itplation
 	public static float Interpolation(float A, float B, float C, float count, float length)
 	{
@@ -37,6 +43,12 @@ public static class rsqFunc
 		}
 	}
 	
+	// Normal-Vector3-Binary Itplation by ratio (0 = A, 1 = B)
+	public static Vector3 Interpolation(Vector3 A, Vector3 B, float ratio)
+	{
+		return Interpolation(A, B, ratio, 1.0f);
+	}
+	
 	// Normal-Vector3-Ternary Itplation
 	public static Vector3 Interpolation(Vector3 A, Vector3 B, Vector3 C, float count, float length)
 	{
@@ -55,6 +67,12 @@ public static class rsqFunc
 		} else {
 			return Color.white;
 		}
+	}
+	
+	// Normal-Color-Binary Itplation by ratio (0 = A, 1 = B)
+	public static Color Interpolation(Color A, Color B, float ratio)
+	{
+		return Interpolation(A, B, ratio, 1.0f);
 	}
 	
 	// Normal-Color-Ternary Itplation
@@ -107,6 +125,22 @@ public static class rsqFunc
 		} else {
 			return Color.white;
 		}
+	}
+	
+	// Acc-Binary Itplation without acc : the usual slow-down (acc -1)
+	public static float Interpolation_Acc(float A, float B, float count, float length)
+	{
+		return Interpolation_Acc(A, B, count, length, -1.0f);
+	}
+	
+	public static Vector3 Interpolation_Acc(Vector3 A, Vector3 B, float count, float length)
+	{
+		return Interpolation_Acc(A, B, count, length, -1.0f);
+	}
+	
+	public static Color Interpolation_Acc(Color A, Color B, float count, float length)
+	{
+		return Interpolation_Acc(A, B, count, length, -1.0f);
 	}
 	
 	

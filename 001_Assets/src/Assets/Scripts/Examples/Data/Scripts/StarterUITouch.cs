@@ -664,6 +664,15 @@ public class rsqTUX_GroupBase : rsqUnity {
 		BeforeSoftAni();
 	}
 
+	// tAcc 없이 부르면 끝으로 갈수록 느려진다 (tAcc -1)
+	public void StartSoftAni( rsqTUX_Tag nextTUXTag, Color nextColor, float tAni ) {
+		StartSoftAni( nextTUXTag, nextColor, tAni, -1.0f );
+	}
+
+	public void StartSoftAni( rsqTUX_Tag nextTUXTag, float tAni ) {
+		StartSoftAni( nextTUXTag, tAni, -1.0f );
+	}
+
 	public void SetElasticSoftAni() {
 		m_bSoftAni_Elastic = true;
 
@@ -833,6 +842,11 @@ public class rsqTUX_GroupBase : rsqUnity {
 				}
 			}
 		}
+	}
+
+	// bAdaptChild 없이 부르면 자식 그룹까지 적용
+	public void SetAlpha( float alpha ) {
+		SetAlpha( alpha, true );
 	}
 
 	public void SetAlpha( float alpha, bool bAdaptChild ) {

@@ -60,6 +60,9 @@ public enum TUX_GLOBAL__COLOR_TYPE
 	SHOP,
 	RANKING,
 	MULTIPLAY_ROOM,
+
+	// the same values under the names other files use
+	_000 = NONE,
 }
 
 public enum TUX_BUTTON_CHANGE_TYPE
@@ -194,4 +197,14 @@ public struct sTUX_MENU_PRESET_PARAM
 	public TUX_BOTTOM_STATUS bottomStatus;
 	public bool bMain;
 	public bool bPopup;
+}
+
+// render queue added to a main group's objects by its TUX_QUEUE_TYPE (rsqTUX_MainGroup): popups over the main menu, the top float over all, the bottom float under the main menu
+public enum TUX_QUEUE_DISTANCE
+{
+	MAIN = 0,
+	POPUP_1 = 20,
+	POPUP_2 = 40,
+	FLOAT_TOP = 60,
+	FLOAT_BOTTOM = -20,
 }

@@ -92,6 +92,7 @@ public static class rsqDefine
 	
 	public const int	RESOURCE_SRC_TYPE__DOWNLOAD		= 0;
 	public const int	RESOURCE_SRC_TYPE__EMBED		= 1;
+	public enum CHAR_TYPE { NOR = RESOURCE_SRC_TYPE__EMBED }	// the source the basic profile pictures load from (rsqFileProfileImage)
 	
 	public const int	RESOURCE_PACK_TYPE__NON_PACKED	= 0;
 	public const int	RESOURCE_PACK_TYPE__PACKED		= 1;
@@ -105,6 +106,8 @@ public static class rsqDefine
 	public const float SCREEN__DOWN			= 0.0f;
 	public const float SCREEN__CENTER		= 0.5f;
 	#endregion
+	
+	public const float TWO_PI				= UnityEngine.Mathf.PI * 2.0f;
 	
 	#region [EVENT : GAME(N20120202)]
 	public const int GAME_EVENT_LOOP_TYPE__ONCE_AND_DIE			= 0;
@@ -656,6 +659,20 @@ public static class rsqDefine
 		{
 			return "리듬스퀘어";
 		}
+	}
+	#endregion
+	
+	#region [USER TYPE] : PLAYER_AUTH_TYPE / PLAYER_GENDER (rsqEnum) under the names scnSplash uses
+	public static class PLAYER_TYPE
+	{
+		public const PLAYER_AUTH_TYPE NONE = PLAYER_AUTH_TYPE.NONE;
+	}
+	
+	public struct GENDER_TYPE
+	{
+		private PLAYER_GENDER m_gender;
+		public static explicit operator GENDER_TYPE(PLAYER_GENDER gender) { GENDER_TYPE g; g.m_gender = gender; return g; }
+		public static implicit operator PLAYER_GENDER(GENDER_TYPE g) { return g.m_gender; }
 	}
 	#endregion
 }

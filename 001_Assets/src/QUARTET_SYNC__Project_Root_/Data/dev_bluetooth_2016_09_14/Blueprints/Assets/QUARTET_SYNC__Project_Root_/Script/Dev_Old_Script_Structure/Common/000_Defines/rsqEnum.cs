@@ -19,7 +19,10 @@ public enum LOAD_PROCESS_STATUS
     NONE,
     LOADING,
     COMPLETE,
-    FAIL
+    FAIL,
+
+    // the same values under the names other files use
+    NOT_START = NONE,
 }
 
 public enum PLAYER_AVATAR
@@ -34,7 +37,10 @@ public enum PLAYER_GENDER
     UNKNOWN,
     MAN,
     WOMAN,
-    ETC
+    ETC,
+
+    // the same values under the names other files use
+    EMPTY = UNKNOWN,
 }
 
 public enum PLAYER_AUTH_TYPE
@@ -42,7 +48,10 @@ public enum PLAYER_AUTH_TYPE
     NONE,
     SIMPLE_ID, 
     NETMARBLE_ID,
-    GUEST
+    GUEST,
+
+    // the same values under the names other files use
+    EMPTY = NONE,
 }
 
 public enum KEYBOARD_TYPE
@@ -61,7 +70,11 @@ public enum NUM_PRINT_TYPE
 {
     OVER_0,
     ALSO_0_PRINT,
-    ALL_CIPHER_PRINT
+    ALL_CIPHER_PRINT,
+
+    // the same values under the names other files use
+    NONE_0_PRINT = OVER_0,
+    ONLY_CIPHER_PRINT = OVER_0,
 }
 
 public enum NUM_CHANGE_EFFECT
@@ -132,7 +145,12 @@ public enum BMS_DIFFICULTY
     EASY,
     NORMAL,
     HARD,
-    NUM
+    NUM,
+
+    // the same values under the names other files use
+    MAX = NUM,
+    SIX = EASY,        // PLAY_DIFFICULTY: easy is played on 6 keys
+    BEGINNER = EASY,   // TUX_MODE
 }
 
 public enum BMS_DATA_TYPE
@@ -192,7 +210,11 @@ public enum HIT_RESULT
     SLOW,
     MISS,
 
-    NUM
+    NUM,
+
+    // the same values under the names other files use
+    FAST_WORST = FAST,
+    SLOW_WORST = SLOW,
 }
 
 public enum HIT_EFFECT_TYPE
@@ -238,7 +260,15 @@ public enum NAVI_NOTE_STATE
 public enum GAME_MODE
 {
     SINGLIE_PLAY,
-    ONLINE_PLAY
+    ONLINE_PLAY,
+
+    // single play under the names other files use (the game has two modes: single and online)
+    SINGLE_PLAY = SINGLIE_PLAY,
+    SINGLE = SINGLIE_PLAY,
+    NORMAL = SINGLIE_PLAY,
+    PLAY_BMS = SINGLIE_PLAY,
+    STORY = SINGLIE_PLAY,
+    Normal = SINGLIE_PLAY,    // rsqGameMode
 }
 
 public enum GAME_EVENT_TYPE__STATIC
@@ -274,7 +304,10 @@ public enum NOTE_HIT_STATE
     HIT_START,
     HIT_COMPLETE,
     HIT_FAIL,
-    HIT_COMPLETE_AND_WAIT
+    HIT_COMPLETE_AND_WAIT,
+
+    // the same values under the names other files use
+    HIT_NONE = BEFORE_HIT,
 }
 
 public enum COMBO_BONUS_STEP
@@ -307,7 +340,10 @@ public enum BOOST_VALUE
     USE_X2,
     USE_X3,
     USE_X4,
-    USE_X5
+    USE_X5,
+
+    // the same values under the names other files use
+    NONE = CHARGE_X1,
 }
 
 public enum BOOST_VALUE_SUB
@@ -324,7 +360,10 @@ public enum BOOST_VALUE_SUB
 public enum BOOST_GAUGE_STATUS
 {
     CHARGING,
-    USE
+    USE,
+
+    // the same values under the names other files use
+    STATUS_CHARGING = CHARGING,
 }
 
 public enum CUBE_LIGHT_EVENT
@@ -402,7 +441,11 @@ public enum FX_RESOURCE
     FX_CUBE_C,
     NUM,
 
-    NONE
+    NONE,
+
+    // range that rsqMenuFXController lets finish before another effect; no effect of this game lies in it
+    WEAPON_FIRE,
+    GAME_MAIN_SAVELOAD_INIT,
 }
 
 public enum BGM_PRIORITY
@@ -420,13 +463,44 @@ public enum BUTTON_TOUCH_STATUS
     TOUCH,
     TOUCH_UP,
     TOUCH_TWICE,
-    TOUCH_TWICE_UP
+    TOUCH_TWICE_UP,
+
+    // the same values under the names other files use
+    UNTOUCH = OFF,
+}
+
+// some screens compare rsqGUI_Button.GetButtonTouchStatus() with TOUCH_STATE (NONE = not touched)
+public static class BUTTON_TOUCH_STATUS_COMPARE
+{
+    extension(BUTTON_TOUCH_STATUS)
+    {
+        public static bool operator ==(BUTTON_TOUCH_STATUS status, TOUCH_STATE state) { return ToTouchState(status) == state; }
+        public static bool operator !=(BUTTON_TOUCH_STATUS status, TOUCH_STATE state) { return ToTouchState(status) != state; }
+    }
+
+    public static TOUCH_STATE ToTouchState(BUTTON_TOUCH_STATUS status)
+    {
+        switch (status)
+        {
+            case BUTTON_TOUCH_STATUS.TOUCH:
+            case BUTTON_TOUCH_STATUS.TOUCH_TWICE:       return TOUCH_STATE.DOWN;
+            case BUTTON_TOUCH_STATUS.TOUCH_UP:
+            case BUTTON_TOUCH_STATUS.TOUCH_TWICE_UP:    return TOUCH_STATE.UP;
+            default:                                    return TOUCH_STATE.NONE;
+        }
+    }
 }
 
 public enum LOCALIZATION_TYPE
 {
     KOREA,
-    US
+    US,
+
+    // the same values under the names other files use
+    KOR = KOREA,
+    KR = KOREA,
+    LAN_KO = KOREA,
+    KOREAN = KOREA,
 }
 
 public enum CREATING_AREA
@@ -434,7 +508,13 @@ public enum CREATING_AREA
     TOP_LEFT,
     TOP_RIGHT,
     BOTTOM_LEFT,
-    BOTTOM_RIGHT
+    BOTTOM_RIGHT,
+
+    // the same values under the names other files use
+    AREA_1 = TOP_LEFT,
+    AREA_2 = TOP_RIGHT,
+    AREA_3 = BOTTOM_LEFT,
+    AREA_4 = BOTTOM_RIGHT,
 }
 
 public enum NETWORK_STATUS
@@ -634,7 +714,10 @@ public enum NETWORK_CONNECTED_TYPE
     WAIT,
     CONNECT,
     CONNECT_FAIL,
-    DISCONNECT
+    DISCONNECT,
+
+    // before the first connection
+    NONE,
 }
 
 public enum NETWORK_PACKET_TYPE
@@ -670,7 +753,10 @@ public enum NETWORK_PACKET_TYPE
 
     SERVER_MANAGEMENT,
 
-    POINT_SHOP_LIST
+    POINT_SHOP_LIST,
+
+    // no packet yet
+    NONE,
 }
 
 public enum NEWS_FEED_EVENT
@@ -703,7 +789,10 @@ public static class AnyDefines
 public enum ANY_ROOM_STATUS {
     HIDE,
     WAIT,
-    PLAY
+    PLAY,
+
+    // the same values under the names other files use
+    NONE = HIDE,
 };
 
 public enum CMD : int
@@ -792,6 +881,9 @@ public enum NET_CONNECT_STATUS_TO_BROUTER
     NOT_CONNECTED,
     CONNECTING,
     CONNECTED,
+
+    // the same values under the names other files use
+    DISCONNECT = NOT_CONNECTED,
 }
 
 public enum ANY_NET_RESULT
