@@ -42,6 +42,7 @@ public class rsqNetworkManager : MonoBehaviour
     public string serverAddress = "http://203.0.113.20:8080/RhythmSquare/test.anb";
     public string serverIP = "203.0.113.20";
     public int serverPort = 8080;
+    public string baseWebURL = "https://game-api.example";    // 웹 게임 서버 주소 (Start에서 URL 테이블을 만든다)
 
     // 웹서비스 서버 주소
     private string m_serverAddress;
@@ -131,7 +132,7 @@ public class rsqNetworkManager : MonoBehaviour
         m_lUrl.Clear();
         m_serverPort = 50650;
 
-        m_baseWebURL = "https://game-api.example";
+        m_baseWebURL = baseWebURL;
 
         m_lUrl.Add(NETWORK_PACKET_TYPE.CONNECT_AND_VER_CHECK, m_baseWebURL + "/vercheck/info");
         m_lUrl.Add(NETWORK_PACKET_TYPE.USER_LOGIN, m_baseWebURL + "/user/check_user");
