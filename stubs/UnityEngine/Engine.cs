@@ -148,21 +148,26 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>A file under the data folder's Resources (any extension) when there is one, else a blank placeholder.</summary>
+        /// <summary>A file under the data folder's Resources (any extension; its kind from the extension) when there is one,
+        /// else a blank placeholder of the asked type; asked for no type, a missing resource is null, as in the player.</summary>
         public static Object Load(string path) { return Load(path, null); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type type)
         {
             string dir = Path.Combine(Application.persistentDataPath, "Resources", Path.GetDirectoryName(path) ?? "");
             string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
-            if (file != null && (type == null || type == typeof(TextAsset) || type == typeof(Object)))
-                return new TextAsset { name = Path.GetFileName(path), bytes = File.ReadAllBytes(file) };
-            if (type == null || type == typeof(Object)) type = typeof(GameObject);
-            if (type == typeof(GameObject)) { GameObject g = new GameObject(Path.GetFileName(path)); g.m_active = false; return g; }
-            Object blank = (Object)Activator.CreateInstance(type);
+            if (file == null && type == null) return null;
+            if (type == null || type == typeof(Object))
+                type = s_kinds.TryGetValue(Path.GetExtension(file).ToLowerInvariant(), out Type kind) ? kind : typeof(TextAsset);
+            Object blank = type == typeof(GameObject) ? new GameObject { m_active = false, m_keep = true } : (Object)Activator.CreateInstance(type);
             blank.name = Path.GetFileName(path);
+            if (file != null && blank is TextAsset text) text.bytes = File.ReadAllBytes(file);
+            if (file != null && blank is Texture2D image) image.LoadImage(File.ReadAllBytes(file));
             return blank;
         }
+        static readonly Dictionary<string, Type> s_kinds = new Dictionary<string, Type> {
+            { ".png", typeof(Texture2D) }, { ".jpg", typeof(Texture2D) }, { ".mp3", typeof(AudioClip) }, { ".ogg", typeof(AudioClip) },
+            { ".wav", typeof(AudioClip) }, { ".unity3d", typeof(AssetBundle) }, { ".prefab", typeof(GameObject) } };
         public static void UnloadAsset(Object asset) { }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
     }

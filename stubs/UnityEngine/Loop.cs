@@ -23,6 +23,8 @@ namespace UnityEngine
         public static readonly Dictionary<string, Type> Scenes = new Dictionary<string, Type>();
         /// <summary>Seconds each frame lasts.</summary>
         public static float FrameTime = 1f / 60f;
+        /// <summary>Whether frames keep to the clock (the start's run) or follow one another at once (tests).</summary>
+        public static bool RealTime;
         public static int Frame { get; private set; }
         public static bool QuitRequested { get; internal set; }
         public static string LoadedScene { get; private set; } = "";
@@ -32,11 +34,19 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, tap and time: a fresh player.</summary>
         public static void Reset()
         {
+            End();
+            foreach (GameObject g in m_objects) { g.m_destroyed = true; foreach (Component c in g.m_components) c.m_destroyed = true; }
             m_objects.Clear(); m_awoken.Clear(); m_nested.Clear(); m_delayedDestroy.Clear(); m_taps.Clear();
             Scenes.Clear();
             m_pendingScene = null; m_pendingOperation = null; m_suspended = null;
             Frame = 0; QuitRequested = false; LoadedScene = "";
             Time.Reset(); Input.Reset();
+        }
+
+        /// <summary>The player ends: every live behaviour gets OnApplicationQuit.</summary>
+        public static void End()
+        {
+            foreach (MonoBehaviour b in Behaviours()) Call(b, "OnApplicationQuit", null);
         }
 
         /// <summary>A tap (touch and mouse press) at screen point x,y on the given frame, released the frame after.</summary>
@@ -65,6 +75,7 @@ namespace UnityEngine
 
         public static void Step()
         {
+            if (RealTime) System.Threading.Thread.Sleep((int)(FrameTime * 1000));
             Time.Advance(FrameTime);
             Input.Feed(m_taps.TryGetValue(Frame, out List<Vector2> down) ? down : null, m_taps.TryGetValue(Frame - 1, out List<Vector2> up) ? up : null);
             List<MonoBehaviour> live = Behaviours();
@@ -134,7 +145,8 @@ namespace UnityEngine
             op.isDone = true;
         }
 
-        // a scene file would have filled the fields that point at scene objects: each one still empty gets a blank child object
+        // a scene file would have filled the fields that point at scene objects: each one still empty (or an empty slot of
+        // such an array) gets a blank child object carrying what the field asks for
         static void FillPlaceholders(Component owner, List<Type> chain)
         {
             if (chain.Count > 4) return;
@@ -142,19 +154,37 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    Type ft = f.FieldType;
-                    if (!(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) || ft.IsAbstract || f.GetValue(owner) is Object existing && existing != null) continue;
-                    if (chain.Contains(ft) || ft.GetConstructor(Type.EmptyTypes) == null) continue;
-                    GameObject child = new GameObject(f.Name);
-                    child.transform.SetParent(owner.transform, false);
-                    if (ft == typeof(GameObject)) f.SetValue(owner, child);
-                    else if (ft == typeof(Transform)) f.SetValue(owner, child.transform);
-                    else
+                    if (f.FieldType.IsArray && f.GetValue(owner) is Array slots)
                     {
-                        Component c = child.AddComponent(ft);
-                        f.SetValue(owner, c);
-                        FillPlaceholders(c, chain.Append(ft).ToList());
+                        for (int i = 0; i < slots.Length; i++)
+                            if (!(slots.GetValue(i) is Object o && o != null)) slots.SetValue(Placeholder(owner, f.Name + "[" + i + "]", f.FieldType.GetElementType(), chain), i);
                     }
+                    else if (!(f.GetValue(owner) is Object existing && existing != null)) f.SetValue(owner, Placeholder(owner, f.Name, f.FieldType, chain));
+                }
+        }
+
+        static Object Placeholder(Component owner, string name, Type type, List<Type> chain)
+        {
+            if (!(type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) || type.IsAbstract || chain.Contains(type) || type.GetConstructor(Type.EmptyTypes) == null) return null;
+            GameObject child = new GameObject(name) { m_placeholder = true };
+            child.transform.SetParent(owner.transform, false);
+            if (type == typeof(GameObject)) return child;
+            if (type == typeof(Transform)) return child.transform;
+            Component c = child.AddComponent(type);
+            FillPlaceholders(c, chain.Append(type).ToList());
+            return c;
+        }
+
+        // as the player deserializes a component: its serialized arrays, lists and strings are empty, never null
+        internal static void Serialized(Component c)
+        {
+            for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.IsInitOnly || f.GetValue(c) != null) continue;
+                    if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    else if (f.FieldType == typeof(string)) f.SetValue(c, "");
+                    else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
                 }
         }
 

@@ -46,7 +46,7 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> m_components = new List<Component>();
-        internal bool m_active = true, m_keep;
+        internal bool m_active = true, m_keep, m_placeholder;
         public Transform transform { get; private set; }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
@@ -77,6 +77,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type);
+            Loop.Serialized(c);
             c.m_gameObject = this;
             m_components.Add(c);
             Loop.Added(c);
@@ -117,15 +118,17 @@ namespace UnityEngine
         public void BroadcastMessage(string method) { BroadcastMessage(method, null); }
         public void BroadcastMessage(string method, object value) { SendMessage(method, value); foreach (Transform c in transform) c.gameObject.BroadcastMessage(method, value); }
 
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
-        public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-        public GUIText guiText { get { return GetComponent<GUIText>(); } }
-        public Animation animation { get { return GetComponent<Animation>(); } }
-        public Light light { get { return GetComponent<Light>(); } }
-        public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
+        // a blank scene object carries whatever its scripts ask it for
+        T Part<T>() where T : Component { T c = GetComponent<T>(); return c == null && m_placeholder ? AddComponent<T>() : c; }
+        public Renderer renderer { get { return Part<Renderer>(); } }
+        public AudioSource audio { get { return Part<AudioSource>(); } }
+        public Camera camera { get { return Part<Camera>(); } }
+        public Collider collider { get { return Part<Collider>(); } }
+        public GUITexture guiTexture { get { return Part<GUITexture>(); } }
+        public GUIText guiText { get { return Part<GUIText>(); } }
+        public Animation animation { get { return Part<Animation>(); } }
+        public Light light { get { return Part<Light>(); } }
+        public ParticleEmitter particleEmitter { get { return Part<ParticleEmitter>(); } }
     }
 
     public class Component : Object

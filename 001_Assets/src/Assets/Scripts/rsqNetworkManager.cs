@@ -43,6 +43,7 @@ public class rsqNetworkManager : MonoBehaviour
     public string serverIP = "203.0.113.20";
     public int serverPort = 8080;
     public string baseWebURL = "https://game-api.example";    // 웹 게임 서버 주소 (Start에서 URL 테이블을 만든다)
+    public string fileURL = "http://files.game-cdn.example/rs/Music";    // 곡 파일 서버 주소 (FILE_URL)
 
     // 웹서비스 서버 주소
     private string m_serverAddress;
@@ -333,7 +334,7 @@ public class rsqNetworkManager : MonoBehaviour
     {
         get
         {
-            m_fileURL = "http://files.game-cdn.example/rs/Music";
+            m_fileURL = fileURL;
 
             return m_fileURL + "/ANDROID/";
         }
