@@ -8,7 +8,7 @@ public static class rsqMain
 	// every scene the code loads, with the master that runs it (the _HD scenes run the same masters)
 	public static readonly Dictionary<string, Type> SCENES = new Dictionary<string, Type> {
 		{ "scnSplash", typeof(scnSplash_Master) },					{ "scnLogo", typeof(scnLogo_Master) },
-		{ "scnOpening", typeof(scnOpening_Master) },				{ "scnFirstNetwork", typeof(scnFirstNetwork_Master_Renew) },
+		{ "scnOpening", typeof(scnOpening_Master) },				{ "scnFirstNetwork", typeof(scnFirstNetwork_Master) },
 		{ "scnStartScene", typeof(scnStartScene_Master) },			{ "scnIntersection", typeof(scnIntersection_Master) },
 		{ "scnIntersection_ImageProcess", typeof(scnIntersection_ImageProcess_Master) },
 		{ "scnNative", typeof(scnNative_Master) },					{ "scnWait", typeof(scnWait_Master) },
@@ -36,6 +36,12 @@ public static class rsqMain
 	// what the first scene held, each kept across scenes; then the first scene
 	public static void Boot()
 	{
+		Setup();
+		Loop.LoadScene(rsqDefine.LEVEL__SPLASH);
+	}
+
+	public static void Setup()
+	{
 		Loop.Reset();
 		foreach (KeyValuePair<string, Type> scene in SCENES) {
 			Loop.Scenes[scene.Key] = scene.Value;
@@ -55,8 +61,6 @@ public static class rsqMain
 		Keep<rsqTUX_Manager>("rsqTUX_Manager");
 		Keep<AudioSource>("rsqMenuBGMController").gameObject.AddComponent<rsqMenuBGMController>();
 		Keep<AudioSource>("rsqMenuFXController").gameObject.AddComponent<rsqMenuFXController>();
-
-		Loop.LoadScene(rsqDefine.LEVEL__SPLASH);
 	}
 
 	static T Keep<T>(string name) where T : Component

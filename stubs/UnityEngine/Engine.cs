@@ -148,14 +148,15 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>A file under the data folder's Resources (any extension; its kind from the extension) when there is one,
+        /// <summary>A file under the data folder's Resources, or the game's own (shipped beside the program), when there is one (its kind from the extension),
         /// else a blank placeholder of the asked type; asked for no type, a missing resource is null, as in the player.</summary>
         public static Object Load(string path) { return Load(path, null); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type type)
         {
-            string dir = Path.Combine(Application.persistentDataPath, "Resources", Path.GetDirectoryName(path) ?? "");
-            string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
+            string file = new[] { Application.persistentDataPath, AppContext.BaseDirectory }
+                .Select(root => Path.Combine(root, "Resources", Path.GetDirectoryName(path) ?? ""))
+                .Where(Directory.Exists).SelectMany(dir => Directory.GetFiles(dir, Path.GetFileName(path) + ".*")).FirstOrDefault();
             if (file == null && type == null) return null;
             if (type == null || type == typeof(Object))
                 type = s_kinds.TryGetValue(Path.GetExtension(file).ToLowerInvariant(), out Type kind) ? kind : typeof(TextAsset);

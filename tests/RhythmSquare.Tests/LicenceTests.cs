@@ -10,7 +10,6 @@ public class LicenceTests
     {
         using GameServer server = GameServer.Start();
         midetorNativeProcessManager native = Phone.Start(server);
-        Loop.Scenes[rsqDefine.LEVEL__FIRST_NETWORK] = typeof(scnFirstNetwork_Master);
         Loop.LoadScene(rsqDefine.LEVEL__FIRST_NETWORK);
         scnFirstNetwork_Master scene = GameObject.Find(rsqDefine.LEVEL__FIRST_NETWORK).GetComponent<scnFirstNetwork_Master>();
         Loop.Run(60);

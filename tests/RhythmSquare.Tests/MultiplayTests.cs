@@ -9,8 +9,8 @@ using Xunit;
 // job 13: two AnyClient objects through the stand-in's frame loop against the AnyServer stand-in
 public class MultiplayTests
 {
-    // the intersection scene between two scenes: its master is not in the build yet
-    class BlankScene : MonoBehaviour { }
+    // the scene between two scenes, kept from moving on: no song is loaded, so the game scene would go back to the menu
+    class Intersection : MonoBehaviour { }
 
     // frames at a real pace (the packets travel through real sockets), bounded
     static bool Until(Func<bool> condition, int maxFrames = 1000)
@@ -43,20 +43,15 @@ public class MultiplayTests
     [Fact]
     public void TwoPlayersMeetChatReadyAndPlayAndAJoinToNoRoomIsRefused()
     {
-        Game.Fresh();
-        Loop.Scenes[rsqDefine.LEVEL__INTERSECTION] = typeof(BlankScene);
         using AnyServer server = AnyServer.StartAnywhere();
         server.Log = line => System.Console.WriteLine("SERVER " + line);
-        List<GameObject> made = new List<GameObject>();
-        if (midetorApplication.I.NATIVE == null) made.Add(new GameObject("native").AddComponent<midetorNativeProcessManager>().gameObject);
-        if (midetorApplication.I.TUX == null)
-        {
-            // the main menu scene's TUX manager; its colour table (filled in the scene) left empty
-            rsqTUX_Manager tux = new GameObject("TUX").AddComponent<rsqTUX_Manager>();
-            tux.globalColor__Type = new TUX_GLOBAL__COLOR_TYPE[0];
-            made.Add(tux.gameObject);
-        }
-        AnyClient first = NewClient("first", server), second = NewClient("second", server);
+        rsqMain.brouterTCP = server.BrouterPort_TCP;
+        rsqMain.brouterUDP = server.BrouterPort_UDP;
+        rsqMain.Setup();
+        Loop.Scenes[rsqDefine.LEVEL__INTERSECTION] = typeof(Intersection);
+        Loop.Run(1);
+        midetorApplication.I.TUX.globalColor__Type = new TUX_GLOBAL__COLOR_TYPE[0];
+        AnyClient first = midetorApplication.I.CLIENT, second = NewClient("second", server);
         midetorApplication.I.SetAnyClient(first);
         try
         {
@@ -140,7 +135,6 @@ public class MultiplayTests
                 client.gameObject.SendMessage("OnApplicationQuit");
                 UnityEngine.Object.Destroy(client.gameObject);
             }
-            foreach (GameObject g in made) UnityEngine.Object.Destroy(g);
         }
     }
 }

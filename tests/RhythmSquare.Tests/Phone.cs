@@ -9,13 +9,8 @@ static class Phone
 {
     public static midetorNativeProcessManager Start(GameServer server)
     {
-        Game.Fresh();
-        Device.Install();
-        new GameObject("AndroidToolkitManager").AddComponent<AndroidToolkitManager>();
-        GameObject net = new GameObject("rsqNetworkManager");
-        net.AddComponent<rsqNetworkManager>().baseWebURL = server.BaseURL;
-        GameObject native = new GameObject("midetorNativeProcessManager");
-        native.AddComponent<midetorNativeProcessManager>().netManager = net.GetComponent<rsqNetworkManager>();
+        rsqMain.webURL = server.BaseURL;
+        rsqMain.Setup();
         Loop.Run(1);
         return midetorApplication.I.NATIVE;
     }

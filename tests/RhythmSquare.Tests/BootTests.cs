@@ -1,0 +1,40 @@
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+// job 1: the start's own setup boots through splash, logo and opening to the main menu on the stand-ins
+public class BootTests
+{
+    [Fact]
+    public void TheStartBootsToTheMainMenu()
+    {
+        using GameServer web = GameServer.Start();
+        using AnyServer any = AnyServer.StartAnywhere();
+        rsqMain.webURL = web.BaseURL;
+        rsqMain.brouterTCP = any.BrouterPort_TCP;
+        rsqMain.brouterUDP = any.BrouterPort_UDP;
+        System.Collections.Generic.List<string> scenes = new System.Collections.Generic.List<string>();
+        Loop.SceneLoaded = scenes.Add;
+
+        rsqMain.Boot();
+
+        Assert.True(Phone.Wait(() => Loop.LoadedScene == "scnTUX_Main" || Loop.LoadedScene == "scnGameTutorial", 30), string.Join(" ", scenes));
+        Assert.Equal(new[] { "scnSplash", "scnIntersection", "scnLogo", "scnIntersection", "scnOpening" }, scenes.GetRange(0, 5));
+        Assert.NotEqual("", midetorStringTable.I.GetText("게임로딩_준비"));
+        Assert.True(System.IO.File.Exists(Game.File("rSave.txt")));
+        Assert.True(midetorApplication.I.CLIENT.UID > 0);
+    }
+
+    [Fact]
+    public void WithoutTheGameServerTheSplashEndsTheGame()
+    {
+        GameServer web = GameServer.Start();
+        rsqMain.webURL = web.BaseURL;
+        web.Dispose();
+
+        rsqMain.Boot();
+
+        Assert.True(Phone.Wait(() => Loop.QuitRequested, 30));
+        Assert.Equal("scnSplash", Loop.LoadedScene);
+    }
+}
