@@ -51,8 +51,8 @@ public static class rsqMain
 
 		Keep<AndroidToolkitManager>("AndroidToolkitManager");
 		rsqNetworkManager net = Keep<rsqNetworkManager>("rsqNetworkManager");
+		if (webURL != net.baseWebURL) net.fileURL = webURL + "/rs/Music";	// the song files from the same server once it is set
 		net.baseWebURL = webURL;
-		net.fileURL = webURL + "/rs/Music";
 		Keep<midetorNativeProcessManager>("midetorNativeProcessManager").netManager = net;
 		AnyClient client = Keep<AnyClient>("AnyClient");
 		client.anyBrouterPort_TCP = brouterTCP;
