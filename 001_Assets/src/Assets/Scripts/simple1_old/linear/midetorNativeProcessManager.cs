@@ -532,134 +532,108 @@ public class midetorNativeProcessManager : MonoBehaviour
 		return ret != null && ret.ToString() == rsqPacketRET.SUCCESS;
 	}
 
+	// 패킷을 만들어 보낸다 : 만들거나 보내다 실패하면 funcFail
+	private void Send( Action funcCreate, FUNC_BACKGROUND_WEB_CONNECTION funcRecv, Action funcFail )
+	{
+		try
+		{
+			funcCreate();
+			netManager.ConnectAndSend( funcRecv );
+		}
+		catch( Exception )
+		{
+			if( funcFail != null ) funcFail();
+		}
+	}
+
 	// 서버 접속 및 서비스 버전 확인
 	public void RequestConnectAndVerCheck()
 	{
 		int iLoading = StartLoading();
-		try
-		{
-			netManager.CreatePacket__CONNECT_AND_VER_CHECK();
-			netManager.ConnectAndSend( delegate( rsqPacket recvPacket ) {
-				rsqPacket_recv_CONNECT_AND_VER_CHECK recv = recvPacket as rsqPacket_recv_CONNECT_AND_VER_CHECK;
-				bool bSuccess = ( recv != null && IsRetSuccess( recv.ret ) && recv.version != null );
-				if( bSuccess ) rsqFileSystem.I.SetServicedAppVer( recv.version );
-				EndLoading( iLoading, bSuccess );
-			} );
-		}
-		catch( Exception )
-		{
-			EndLoading( iLoading, false );
-		}
+		Send( () => netManager.CreatePacket__CONNECT_AND_VER_CHECK(), delegate( rsqPacket recvPacket ) {
+			rsqPacket_recv_CONNECT_AND_VER_CHECK recv = recvPacket as rsqPacket_recv_CONNECT_AND_VER_CHECK;
+			bool bSuccess = ( recv != null && IsRetSuccess( recv.ret ) && recv.version != null );
+			if( bSuccess ) rsqFileSystem.I.SetServicedAppVer( recv.version );
+			EndLoading( iLoading, bSuccess );
+		}, () => EndLoading( iLoading, false ) );
 	}
 
 	// 기기 ID 로그인 : 처음 보는 유저면 가입(USER_REGIST)까지
 	public void RequestAutoLogin()
 	{
 		int iLoading = StartLoading();
-		try
-		{
-			netManager.CreatePacket__USER_LOGIN();
-			netManager.ConnectAndSend( delegate( rsqPacket recvPacket ) {
-				rsqPacket_recv_USER_LOGIN recv = recvPacket as rsqPacket_recv_USER_LOGIN;
-				if( recv != null && recv.ret == rsqPacketRET.LOGIN_NEW_USER )
-				{
-					RequestUserRegist( iLoading );
-				}
-				else
-				{
-					EndLoading( iLoading, recv != null && recv.ret == rsqPacketRET.LOGIN_OLD_USER );
-				}
-			} );
-		}
-		catch( Exception )
-		{
-			EndLoading( iLoading, false );
-		}
+		Send( () => netManager.CreatePacket__USER_LOGIN(), delegate( rsqPacket recvPacket ) {
+			rsqPacket_recv_USER_LOGIN recv = recvPacket as rsqPacket_recv_USER_LOGIN;
+			if( recv != null && recv.ret == rsqPacketRET.LOGIN_NEW_USER )
+			{
+				RequestUserRegist( iLoading );
+			}
+			else
+			{
+				EndLoading( iLoading, recv != null && recv.ret == rsqPacketRET.LOGIN_OLD_USER );
+			}
+		}, () => EndLoading( iLoading, false ) );
 	}
 
 	private void RequestUserRegist( int iLoading )
 	{
-		try
-		{
-			netManager.CreatePacket__USER_REGIST( rsqFileSaveData.I.USER_ID, rsqFileSaveData.I.USER_NICK, rsqFileSaveData.I.USER_IMAGE_PATH, rsqFileSaveData.I.USER_INSTANT_ID );
-			netManager.ConnectAndSend( delegate( rsqPacket recvPacket ) {
-				rsqPacket_recv_USER_REGIST recv = recvPacket as rsqPacket_recv_USER_REGIST;
-				EndLoading( iLoading, recv != null && IsRetSuccess( recv.ret ) );
-			} );
-		}
-		catch( Exception )
-		{
-			EndLoading( iLoading, false );
-		}
+		Send( () => netManager.CreatePacket__USER_REGIST( rsqFileSaveData.I.USER_ID, rsqFileSaveData.I.USER_NICK, rsqFileSaveData.I.USER_IMAGE_PATH, rsqFileSaveData.I.USER_INSTANT_ID ), delegate( rsqPacket recvPacket ) {
+			rsqPacket_recv_USER_REGIST recv = recvPacket as rsqPacket_recv_USER_REGIST;
+			EndLoading( iLoading, recv != null && IsRetSuccess( recv.ret ) );
+		}, () => EndLoading( iLoading, false ) );
 	}
 
 	// 곡 리스트를 받아 곡 팩에 반영
 	public void UpdateMusicList()
 	{
 		int iLoading = StartLoading();
-		try
-		{
-			netManager.CreatePacket__DOWN_MUSICLIST( 0 );
-			netManager.ConnectAndSend( delegate( rsqPacket recvPacket ) {
-				rsqPacket_recv_DOWN_MUSICLIST recv = recvPacket as rsqPacket_recv_DOWN_MUSICLIST;
-				bool bSuccess = false;
-				try
+		Send( () => netManager.CreatePacket__DOWN_MUSICLIST( 0 ), delegate( rsqPacket recvPacket ) {
+			rsqPacket_recv_DOWN_MUSICLIST recv = recvPacket as rsqPacket_recv_DOWN_MUSICLIST;
+			bool bSuccess = false;
+			try
+			{
+				if( recv != null && recv.usersonglist != null )
 				{
-					if( recv != null && recv.usersonglist != null )
+					string ownUserID = rsqFileSaveData.I.IsAuthenticatedUser() ? rsqFileSaveData.I.USER_ID : "ALL";
+					foreach( rsqSubPacket_recv_DOWN_MUSICLIST_Unit song in recv.usersonglist )
 					{
-						string ownUserID = rsqFileSaveData.I.IsAuthenticatedUser() ? rsqFileSaveData.I.USER_ID : "ALL";
-						foreach( rsqSubPacket_recv_DOWN_MUSICLIST_Unit song in recv.usersonglist )
-						{
-							rsqFileMusicUnit music = new rsqFileMusicUnit();
-							music.AddMusicData_FromServer( song.mid, song.mode1_mdid, song.mode2_mdid, song.mode3_mdid, song.song_name, song.singer, ownUserID,
-								song.song_type, song.order, song.mode1_difficulty, song.mode2_difficulty, song.mode3_difficulty, song.file_name,
-								song.full_price, song.full_cubic, song.mode1_price, song.mode2_price, song.mode3_price, song.mode1_cubic, song.mode2_cubic, song.mode3_cubic,
-								song.download, song.download, song.download, song.mode1_get_type, song.mode2_get_type, song.mode3_get_type, 0, 0, 0 );
-							rsqFileMusicPack.I.UpdateMusicUnit( music );
-						}
-						rsqFileMusicPack.I.Save();
-						bSuccess = true;
+						rsqFileMusicUnit music = new rsqFileMusicUnit();
+						music.AddMusicData_FromServer( song.mid, song.mode1_mdid, song.mode2_mdid, song.mode3_mdid, song.song_name, song.singer, ownUserID,
+							song.song_type, song.order, song.mode1_difficulty, song.mode2_difficulty, song.mode3_difficulty, song.file_name,
+							song.full_price, song.full_cubic, song.mode1_price, song.mode2_price, song.mode3_price, song.mode1_cubic, song.mode2_cubic, song.mode3_cubic,
+							song.download, song.download, song.download, song.mode1_get_type, song.mode2_get_type, song.mode3_get_type, 0, 0, 0 );
+						rsqFileMusicPack.I.UpdateMusicUnit( music );
 					}
+					rsqFileMusicPack.I.Save();
+					bSuccess = true;
 				}
-				catch( Exception )
-				{
-					bSuccess = false;
-				}
-				EndLoading( iLoading, bSuccess );
-			} );
-		}
-		catch( Exception )
-		{
-			EndLoading( iLoading, false );
-		}
+			}
+			catch( Exception )
+			{
+				bSuccess = false;
+			}
+			EndLoading( iLoading, bSuccess );
+		}, () => EndLoading( iLoading, false ) );
 	}
 
 	// 음표/큐빅
 	public void UpdateUserPoint()
 	{
 		int iLoading = StartLoading();
-		try
-		{
-			netManager.CreatePacket__GET_USER_POINT();
-			netManager.ConnectAndSend( delegate( rsqPacket recvPacket ) {
-				rsqPacket_recv_GET_USER_POINT recv = recvPacket as rsqPacket_recv_GET_USER_POINT;
-				if( recv != null )
-				{
-					int prevCubic = rsqFileSaveData.I.USER_CUBIC;
-					int prevNote = rsqFileSaveData.I.USER_NOTE;
-					rsqFileSaveData.I.SetServerCubic( Math.Max( 0, recv.cubic ) );
-					rsqFileSaveData.I.SetServerNote( Math.Max( 0, recv.point ) );
-					rsqFileSaveData.I.Save();
-					if( midetorApplication.I.TUX != null )
-						midetorApplication.I.TUX.Event_UserInfoUpdate( 0, rsqFileSaveData.I.USER_CUBIC - prevCubic, rsqFileSaveData.I.USER_NOTE - prevNote );
-				}
-				EndLoading( iLoading, recv != null );
-			} );
-		}
-		catch( Exception )
-		{
-			EndLoading( iLoading, false );
-		}
+		Send( () => netManager.CreatePacket__GET_USER_POINT(), delegate( rsqPacket recvPacket ) {
+			rsqPacket_recv_GET_USER_POINT recv = recvPacket as rsqPacket_recv_GET_USER_POINT;
+			if( recv != null )
+			{
+				int prevCubic = rsqFileSaveData.I.USER_CUBIC;
+				int prevNote = rsqFileSaveData.I.USER_NOTE;
+				rsqFileSaveData.I.SetServerCubic( Math.Max( 0, recv.cubic ) );
+				rsqFileSaveData.I.SetServerNote( Math.Max( 0, recv.point ) );
+				rsqFileSaveData.I.Save();
+				if( midetorApplication.I.TUX != null )
+					midetorApplication.I.TUX.Event_UserInfoUpdate( 0, rsqFileSaveData.I.USER_CUBIC - prevCubic, rsqFileSaveData.I.USER_NOTE - prevNote );
+			}
+			EndLoading( iLoading, recv != null );
+		}, () => EndLoading( iLoading, false ) );
 	}
 
 	// 곡 구입 (음표/큐빅)
@@ -667,96 +641,57 @@ public class midetorNativeProcessManager : MonoBehaviour
 	{
 		int iLoading = StartLoading();
 		m_netErrorReason = string.Empty;
-		try
-		{
-			netManager.CreatePacket__BUY_CONTENT_WITH_POINT( contentID, buyType );
-			netManager.ConnectAndSend( delegate( rsqPacket recvPacket ) {
-				rsqPacket_recv_BUY_CONTENT_WITH_POINT recv = recvPacket as rsqPacket_recv_BUY_CONTENT_WITH_POINT;
-				if( recv == null )							m_netErrorReason = rsqDefine.NET_ERROR_MSG__CONNECT_ERROR;
-				else if( !IsRetSuccess( recv.ret ) )		m_netErrorReason = rsqDefine.NET_ERROR_MSG__CONNECT_BUT_FAIL;
-				EndLoading( iLoading, recv != null && IsRetSuccess( recv.ret ) );
-			} );
-		}
-		catch( Exception )
-		{
-			m_netErrorReason = rsqDefine.NET_ERROR_MSG__CONNECT_ERROR;
-			EndLoading( iLoading, false );
-		}
+		Send( () => netManager.CreatePacket__BUY_CONTENT_WITH_POINT( contentID, buyType ), delegate( rsqPacket recvPacket ) {
+			rsqPacket_recv_BUY_CONTENT_WITH_POINT recv = recvPacket as rsqPacket_recv_BUY_CONTENT_WITH_POINT;
+			if( recv == null )							m_netErrorReason = rsqDefine.NET_ERROR_MSG__CONNECT_ERROR;
+			else if( !IsRetSuccess( recv.ret ) )		m_netErrorReason = rsqDefine.NET_ERROR_MSG__CONNECT_BUT_FAIL;
+			EndLoading( iLoading, recv != null && IsRetSuccess( recv.ret ) );
+		}, delegate() { m_netErrorReason = rsqDefine.NET_ERROR_MSG__CONNECT_ERROR; EndLoading( iLoading, false ); } );
 	}
 
 	// 싱글 플레이 결과 등록 : 결과(순위, 받은 큐빅)는 func로
 	public void SendPlayResult( string MDID, int score, int scoreA, int scoreB, int scoreC, int accuracy, int level, FUNC_SINGLEMODE_RESULT_NETUPDATE func )
 	{
-		try
-		{
-			netManager.CreatePacket__SINGLE_RESULT( MDID, score, scoreA, scoreB, scoreC, accuracy, level );
-			netManager.ConnectAndSend( delegate( rsqPacket recvPacket ) {
-				rsqPacket_recv_SINGLE_RESULT recv = recvPacket as rsqPacket_recv_SINGLE_RESULT;
-				if( recv == null || func == null ) return;
-				int ranking = 0;
-				int.TryParse( recv.ranking, out ranking );
-				func( ranking, recv.pluscubic );
-			} );
-		}
-		catch( Exception )
-		{
-		}
+		Send( () => netManager.CreatePacket__SINGLE_RESULT( MDID, score, scoreA, scoreB, scoreC, accuracy, level ), delegate( rsqPacket recvPacket ) {
+			rsqPacket_recv_SINGLE_RESULT recv = recvPacket as rsqPacket_recv_SINGLE_RESULT;
+			if( recv == null || func == null ) return;
+			int ranking = 0;
+			int.TryParse( recv.ranking, out ranking );
+			func( ranking, recv.pluscubic );
+		}, null );
 	}
 
 	public void SendNewsFeed( NEWS_FEED_EVENT eventType, PLAY_RANK rank, string title, string singer, string difficulty, int score )
 	{
-		try
-		{
-			netManager.CreatePacket__NEWS_FEED( eventType, rank, title, singer, difficulty, score );
-			netManager.ConnectAndSend( null );
-		}
-		catch( Exception )
-		{
-		}
+		Send( () => netManager.CreatePacket__NEWS_FEED( eventType, rank, title, singer, difficulty, score ), null, null );
 	}
 
 	public void RequestPlayReward( REWARD_TYPE rewardType )
 	{
 		int iLoading = StartLoading();
-		try
-		{
-			netManager.CreatePacket__PLAY_REWARD( rewardType );
-			netManager.ConnectAndSend( delegate( rsqPacket recvPacket ) {
-				rsqPacket_recv_PLAY_REWARD recv = recvPacket as rsqPacket_recv_PLAY_REWARD;
-				EndLoading( iLoading, recv != null && IsRetSuccess( recv.msg ) );
-			} );
-		}
-		catch( Exception )
-		{
-			EndLoading( iLoading, false );
-		}
+		Send( () => netManager.CreatePacket__PLAY_REWARD( rewardType ), delegate( rsqPacket recvPacket ) {
+			rsqPacket_recv_PLAY_REWARD recv = recvPacket as rsqPacket_recv_PLAY_REWARD;
+			EndLoading( iLoading, recv != null && IsRetSuccess( recv.msg ) );
+		}, () => EndLoading( iLoading, false ) );
 	}
 
 	// 이벤트 리스트를 받아 이벤트 데이터에 반영
 	public void RequestDownloadEventList()
 	{
 		int iLoading = StartLoading();
-		try
-		{
-			netManager.CreatePacket__DOWN_EVENT_LIST();
-			netManager.ConnectAndSend( delegate( rsqPacket recvPacket ) {
-				rsqPacket_recv_DOWN_EVENT_LIST recv = recvPacket as rsqPacket_recv_DOWN_EVENT_LIST;
-				if( recv != null && recv.eventlist != null )
+		Send( () => netManager.CreatePacket__DOWN_EVENT_LIST(), delegate( rsqPacket recvPacket ) {
+			rsqPacket_recv_DOWN_EVENT_LIST recv = recvPacket as rsqPacket_recv_DOWN_EVENT_LIST;
+			if( recv != null && recv.eventlist != null )
+			{
+				foreach( rsqSubPacket_recv_DOWN_EVENT_LIST_Unit unit in recv.eventlist )
 				{
-					foreach( rsqSubPacket_recv_DOWN_EVENT_LIST_Unit unit in recv.eventlist )
-					{
-						rsqFileEventData.I.UpdateEvent( unit.event_code, unit.event_desc, unit.reward_point );
-					}
-					rsqFileEventData.I.RemoveNoServicedEvent();
-					rsqFileEventData.I.Save();
+					rsqFileEventData.I.UpdateEvent( unit.event_code, unit.event_desc, unit.reward_point );
 				}
-				EndLoading( iLoading, recv != null && recv.eventlist != null );
-			} );
-		}
-		catch( Exception )
-		{
-			EndLoading( iLoading, false );
-		}
+				rsqFileEventData.I.RemoveNoServicedEvent();
+				rsqFileEventData.I.Save();
+			}
+			EndLoading( iLoading, recv != null && recv.eventlist != null );
+		}, () => EndLoading( iLoading, false ) );
 	}
 
 	// 달성한 이벤트의 보상 요청 : 요청할 것이 없으면 false
@@ -773,28 +708,19 @@ public class midetorNativeProcessManager : MonoBehaviour
 		for( int i = 0; i < lEventCodes.Count; ++i )
 		{
 			string eventCode = lEventCodes[i];
-			try
-			{
-				netManager.CreatePacket__EVENT_REWARD( eventCode );
-				netManager.ConnectAndSend( delegate( rsqPacket recvPacket ) {
-					rsqPacket_recv_EVENT_REWARD recv = recvPacket as rsqPacket_recv_EVENT_REWARD;
-					if( recv != null && IsRetSuccess( recv.msg ) )
-					{
-						rsqFileEventData.I.SetEventComplete( eventCode );
-						m_lRewardedEventCodes.Add( eventCode );
-					}
-					else
-					{
-						m_bWaitPacketFail = true;
-					}
-					EndWaitPacket( iLoading, delegate() { rsqFileEventData.I.Save(); } );
-				} );
-			}
-			catch( Exception )
-			{
-				m_bWaitPacketFail = true;
+			Send( () => netManager.CreatePacket__EVENT_REWARD( eventCode ), delegate( rsqPacket recvPacket ) {
+				rsqPacket_recv_EVENT_REWARD recv = recvPacket as rsqPacket_recv_EVENT_REWARD;
+				if( recv != null && IsRetSuccess( recv.msg ) )
+				{
+					rsqFileEventData.I.SetEventComplete( eventCode );
+					m_lRewardedEventCodes.Add( eventCode );
+				}
+				else
+				{
+					m_bWaitPacketFail = true;
+				}
 				EndWaitPacket( iLoading, delegate() { rsqFileEventData.I.Save(); } );
-			}
+			}, delegate() { m_bWaitPacketFail = true; EndWaitPacket( iLoading, delegate() { rsqFileEventData.I.Save(); } ); } );
 		}
 		return true;
 	}
@@ -828,59 +754,43 @@ public class midetorNativeProcessManager : MonoBehaviour
 		m_iapPID = PID;
 		m_iapPoint = point;
 
-		try
-		{
-			netManager.CreatePacket__IAP_POINT__START( point, PID, price );
-			netManager.ConnectAndSend( delegate( rsqPacket recvPacket ) {
-				rsqPacket_recv_IAP_POINT__START recv = recvPacket as rsqPacket_recv_IAP_POINT__START;
-				if( iLoading != m_iIAP ) return;
-				if( recv == null || !IsRetSuccess( recv.ret ) )
-				{
-					EndIAP( iLoading, false, ( recv == null ) ? rsqDefine.NET_ERROR_MSG__IAP_NOT_CONNECT_TO_SERVER : rsqDefine.NET_ERROR_MSG__CONNECT_BUT_FAIL );
-					return;
-				}
+		Send( () => netManager.CreatePacket__IAP_POINT__START( point, PID, price ), delegate( rsqPacket recvPacket ) {
+			rsqPacket_recv_IAP_POINT__START recv = recvPacket as rsqPacket_recv_IAP_POINT__START;
+			if( iLoading != m_iIAP ) return;
+			if( recv == null || !IsRetSuccess( recv.ret ) )
+			{
+				EndIAP( iLoading, false, ( recv == null ) ? rsqDefine.NET_ERROR_MSG__IAP_NOT_CONNECT_TO_SERVER : rsqDefine.NET_ERROR_MSG__CONNECT_BUT_FAIL );
+				return;
+			}
 
-				m_iapOrderNum = recv.order_num;
-				rsqFilePurchaseLog.I.AddLog( m_iapPID, m_iapOrderNum.ToString(), string.Empty );
-				rsqFilePurchaseLog.I.Save();
+			m_iapOrderNum = recv.order_num;
+			rsqFilePurchaseLog.I.AddLog( m_iapPID, m_iapOrderNum.ToString(), string.Empty );
+			rsqFilePurchaseLog.I.Save();
 
-				// 결과 : AndroidToolkitManager.IAP_PurchaseResult -> "IAP_PurchaseResult"
-				NativeEventData.I.ClearEvent( "IAP_PurchaseResult" );
-				m_bWaitAppStore = true;
-				m_bOverlayView = true;
-				if( IsToolkitReady() ) AndroidToolkitBinding.IAP_PurchaseProductWithProductID( m_iapPID, m_iapPoint.ToString(), m_iapOrderNum.ToString() );
-			} );
-		}
-		catch( Exception )
-		{
-			EndIAP( iLoading, false, rsqDefine.NET_ERROR_MSG__CONNECT_ERROR );
-		}
+			// 결과 : AndroidToolkitManager.IAP_PurchaseResult -> "IAP_PurchaseResult"
+			NativeEventData.I.ClearEvent( "IAP_PurchaseResult" );
+			m_bWaitAppStore = true;
+			m_bOverlayView = true;
+			if( IsToolkitReady() ) AndroidToolkitBinding.IAP_PurchaseProductWithProductID( m_iapPID, m_iapPoint.ToString(), m_iapOrderNum.ToString() );
+		}, () => EndIAP( iLoading, false, rsqDefine.NET_ERROR_MSG__CONNECT_ERROR ) );
 	}
 
 	private void RequestIAP_End( int iLoading )
 	{
 		int orderNum = m_iapOrderNum;
 		int point = m_iapPoint;
-		try
-		{
-			netManager.CreatePacket__IAP_POINT__END( orderNum, true );
-			netManager.ConnectAndSend( delegate( rsqPacket recvPacket ) {
-				rsqPacket_recv_IAP_POINT__END recv = recvPacket as rsqPacket_recv_IAP_POINT__END;
-				bool bSuccess = ( recv != null && IsRetSuccess( recv.ret ) );
-				if( bSuccess )
-				{
-					rsqFilePurchaseLog.I.SetAdaptedToServer( orderNum.ToString() );
-					rsqFilePurchaseLog.I.Save();
-					rsqFileSaveData.I.SetServerNote( rsqFileSaveData.I.USER_NOTE + point );
-					rsqFileSaveData.I.Save();
-				}
-				EndIAP( iLoading, bSuccess, bSuccess ? string.Empty : rsqDefine.NET_ERROR_MSG__IAP_NOT_CONNECT_TO_SERVER_AFTER_IAP );
-			} );
-		}
-		catch( Exception )
-		{
-			EndIAP( iLoading, false, rsqDefine.NET_ERROR_MSG__IAP_NOT_CONNECT_TO_SERVER_AFTER_IAP );
-		}
+		Send( () => netManager.CreatePacket__IAP_POINT__END( orderNum, true ), delegate( rsqPacket recvPacket ) {
+			rsqPacket_recv_IAP_POINT__END recv = recvPacket as rsqPacket_recv_IAP_POINT__END;
+			bool bSuccess = ( recv != null && IsRetSuccess( recv.ret ) );
+			if( bSuccess )
+			{
+				rsqFilePurchaseLog.I.SetAdaptedToServer( orderNum.ToString() );
+				rsqFilePurchaseLog.I.Save();
+				rsqFileSaveData.I.SetServerNote( rsqFileSaveData.I.USER_NOTE + point );
+				rsqFileSaveData.I.Save();
+			}
+			EndIAP( iLoading, bSuccess, bSuccess ? string.Empty : rsqDefine.NET_ERROR_MSG__IAP_NOT_CONNECT_TO_SERVER_AFTER_IAP );
+		}, () => EndIAP( iLoading, false, rsqDefine.NET_ERROR_MSG__IAP_NOT_CONNECT_TO_SERVER_AFTER_IAP ) );
 	}
 
 	private void EndIAP( int iLoading, bool bSuccess, string errorReason )
@@ -919,21 +829,12 @@ public class midetorNativeProcessManager : MonoBehaviour
 		for( int i = 0; i < lOrder.Count; ++i )
 		{
 			string orderIDX = lOrder[i];
-			try
-			{
-				netManager.CreatePacket__IAP_POINT__END( int.Parse( orderIDX ), true );
-				netManager.ConnectAndSend( delegate( rsqPacket recvPacket ) {
-					rsqPacket_recv_IAP_POINT__END recv = recvPacket as rsqPacket_recv_IAP_POINT__END;
-					if( recv != null && IsRetSuccess( recv.ret ) )	rsqFilePurchaseLog.I.SetAdaptedToServer( orderIDX );
-					else											m_bWaitPacketFail = true;
-					EndWaitPacket( iLoading, delegate() { rsqFilePurchaseLog.I.ClearCompletedLog(); rsqFilePurchaseLog.I.Save(); } );
-				} );
-			}
-			catch( Exception )
-			{
-				m_bWaitPacketFail = true;
+			Send( () => netManager.CreatePacket__IAP_POINT__END( int.Parse( orderIDX ), true ), delegate( rsqPacket recvPacket ) {
+				rsqPacket_recv_IAP_POINT__END recv = recvPacket as rsqPacket_recv_IAP_POINT__END;
+				if( recv != null && IsRetSuccess( recv.ret ) )	rsqFilePurchaseLog.I.SetAdaptedToServer( orderIDX );
+				else											m_bWaitPacketFail = true;
 				EndWaitPacket( iLoading, delegate() { rsqFilePurchaseLog.I.ClearCompletedLog(); rsqFilePurchaseLog.I.Save(); } );
-			}
+			}, delegate() { m_bWaitPacketFail = true; EndWaitPacket( iLoading, delegate() { rsqFilePurchaseLog.I.ClearCompletedLog(); rsqFilePurchaseLog.I.Save(); } ); } );
 		}
 	}
 
@@ -944,36 +845,28 @@ public class midetorNativeProcessManager : MonoBehaviour
 	public void StartDownload_MusicFile( string MID )
 	{
 		int iLoading = StartLoading();
-		try
-		{
-			netManager.CreatePacket__REQUEST_MUSIC_DOWNLOAD( MID );
-			netManager.ConnectAndSend( delegate( rsqPacket recvPacket ) {
-				rsqPacket_recv_REQUEST_MUSIC_DOWNLOAD recv = recvPacket as rsqPacket_recv_REQUEST_MUSIC_DOWNLOAD;
-				if( recv == null || !IsRetSuccess( recv.ret ) || recv.filenamelist == null || recv.filenamelist.Length == 0 )
-				{
-					EndLoading( iLoading, false );
-					return;
-				}
+		Send( () => netManager.CreatePacket__REQUEST_MUSIC_DOWNLOAD( MID ), delegate( rsqPacket recvPacket ) {
+			rsqPacket_recv_REQUEST_MUSIC_DOWNLOAD recv = recvPacket as rsqPacket_recv_REQUEST_MUSIC_DOWNLOAD;
+			if( recv == null || !IsRetSuccess( recv.ret ) || recv.filenamelist == null || recv.filenamelist.Length == 0 )
+			{
+				EndLoading( iLoading, false );
+				return;
+			}
 
-				string fileName = recv.filenamelist[0].file_name;
-				for( int i = 0; i < recv.filenamelist.Length; ++i )
-				{
-					if( recv.filenamelist[i].mid == MID ) fileName = recv.filenamelist[i].file_name;
-				}
+			string fileName = recv.filenamelist[0].file_name;
+			for( int i = 0; i < recv.filenamelist.Length; ++i )
+			{
+				if( recv.filenamelist[i].mid == MID ) fileName = recv.filenamelist[i].file_name;
+			}
 
-				if( rsqResource.I.IsFileExistInDocumentsFolder( fileName, "unity3d" ) )
-				{
-					EndLoading( iLoading, true );
-					return;
-				}
-				ForceDownloadFromBasicURL( fileName, "unity3d", FILE_DOWNLOAD_TYPE.ASSETBUNDLE,
-					delegate( object downloadedObject, string downloadedFileName ) { EndLoading( iLoading, downloadedObject != null ); } );
-			} );
-		}
-		catch( Exception )
-		{
-			EndLoading( iLoading, false );
-		}
+			if( rsqResource.I.IsFileExistInDocumentsFolder( fileName, "unity3d" ) )
+			{
+				EndLoading( iLoading, true );
+				return;
+			}
+			ForceDownloadFromBasicURL( fileName, "unity3d", FILE_DOWNLOAD_TYPE.ASSETBUNDLE,
+				delegate( object downloadedObject, string downloadedFileName ) { EndLoading( iLoading, downloadedObject != null ); } );
+		}, () => EndLoading( iLoading, false ) );
 	}
 
 	// 기본 파일 주소(rsqNetworkManager.FILE_URL)에서 받기 (이미 받은 파일은 받지 않는다 : rsqNetworkManager)
