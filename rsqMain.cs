@@ -70,11 +70,12 @@ public static class rsqMain
 		return obj.AddComponent<T>();
 	}
 
-	// rsqMain FRAMES [frame:x,y ...] [--web URL] [--brouter TCP,UDP] [--player ID] [--nick NICK] [--data FOLDER]
+	// rsqMain FRAMES [frame:x,y ...] [--press frame:LABEL] [--type frame:TEXT,...] [--scene NAME] [--web URL] [--brouter TCP,UDP] [--player ID] [--nick NICK] [--data FOLDER]
 	public static int Main(string[] args)
 	{
 		int frames = int.Parse(args[0]);
-		List<string[]> taps = new List<string[]>();
+		string scene = rsqDefine.LEVEL__SPLASH;
+		List<Action> input = new List<Action>();
 		for (int i = 1; i < args.Length; i++) {
 			string value = i + 1 < args.Length ? args[i + 1] : string.Empty;
 			switch (args[i]) {
@@ -83,16 +84,23 @@ public static class rsqMain
 			case "--player":	StandIn.SignIn.PlayerID = value; i++; break;
 			case "--nick":		StandIn.SignIn.Nick = value; i++; break;
 			case "--data":		Application.DataFolder = value; i++; break;
+			case "--scene":		scene = value; i++; break;
+			case "--press":		input.Add(() => Loop.Press(int.Parse(value.Split(':')[0]), value.Substring(value.IndexOf(':') + 1))); i++; break;
+			case "--type":		input.Add(() => Loop.TypeText(int.Parse(value.Split(':')[0]), value.Substring(value.IndexOf(':') + 1).Split(','))); i++; break;
 			default:
-				taps.Add(args[i].Split(':', ','));
+				string[] tap = args[i].Split(':', ',');
+				input.Add(() => Loop.Tap(int.Parse(tap[0]), float.Parse(tap[1]), float.Parse(tap[2])));
 				break;
 			}
 		}
 		Loop.RealTime = true;
-		Boot();
-		foreach (string[] tap in taps) Loop.Tap(int.Parse(tap[0]), float.Parse(tap[1]), float.Parse(tap[2]));
+		Setup();
+		Loop.LoadScene(scene);
+		foreach (Action each in input) each();
 		Loop.Run(frames);
 		Loop.End();
+		foreach (GUIText shown in UnityEngine.Object.FindObjectsOfType(typeof(GUIText)))	// what the screen's texts show at the end
+			if (shown.enabled && shown.text != "") Console.WriteLine("text " + shown.text.TrimEnd('\n').Replace("\n", "\ntext "));
 		return 0;
 	}
 }

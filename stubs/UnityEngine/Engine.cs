@@ -158,12 +158,18 @@ namespace UnityEngine
                 .Select(root => Path.Combine(root, "Resources", Path.GetDirectoryName(path) ?? ""))
                 .Where(Directory.Exists).SelectMany(dir => Directory.GetFiles(dir, Path.GetFileName(path) + ".*")).FirstOrDefault();
             if (file == null && type == null) return null;
+            return Make(file ?? path, type, file == null ? null : File.ReadAllBytes(file));
+        }
+        // an asset of the asked type (else of its file's kind) holding the file's bytes; with no bytes, a blank placeholder
+        internal static Object Make(string file, Type type, byte[] bytes)
+        {
             if (type == null || type == typeof(Object))
                 type = s_kinds.TryGetValue(Path.GetExtension(file).ToLowerInvariant(), out Type kind) ? kind : typeof(TextAsset);
-            Object blank = type == typeof(GameObject) ? new GameObject { m_active = false, m_keep = true } : (Object)Activator.CreateInstance(type);
-            blank.name = Path.GetFileName(path);
-            if (file != null && blank is TextAsset text) text.bytes = File.ReadAllBytes(file);
-            if (file != null && blank is Texture2D image) image.LoadImage(File.ReadAllBytes(file));
+            if (type == typeof(AssetBundle) && bytes != null) return AssetBundle.Read(bytes, Path.GetFileNameWithoutExtension(file));
+            Object blank = type == typeof(GameObject) ? new GameObject { m_active = false, m_keep = true, m_placeholder = bytes == null } : (Object)Activator.CreateInstance(type);
+            blank.name = Path.GetFileNameWithoutExtension(file);
+            if (bytes != null && blank is TextAsset text) text.bytes = bytes;
+            if (bytes != null && blank is Texture2D image) image.LoadImage(bytes);
             return blank;
         }
         static readonly Dictionary<string, Type> s_kinds = new Dictionary<string, Type> {
@@ -224,7 +230,8 @@ namespace UnityEngine
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
         public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
-        public AssetBundle assetBundle { get { return error == null ? new AssetBundle { name = url } : null; } }
+        AssetBundle m_bundle;
+        public AssetBundle assetBundle { get { if (m_bundle == null && error == null) m_bundle = AssetBundle.Read(bytes, Path.GetFileNameWithoutExtension(url)); return m_bundle; } }
         public void Dispose() { }
     }
 

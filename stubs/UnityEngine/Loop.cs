@@ -14,6 +14,10 @@ namespace UnityEngine
         internal static readonly List<Coroutine> m_nested = new List<Coroutine>();
         static readonly List<KeyValuePair<float, Object>> m_delayedDestroy = new List<KeyValuePair<float, Object>>();
         static readonly Dictionary<int, List<Vector2>> m_taps = new Dictionary<int, List<Vector2>>();
+        static readonly Dictionary<int, List<string>> m_presses = new Dictionary<int, List<string>>();
+        static readonly Dictionary<int, string[]> m_typed = new Dictionary<int, string[]>();
+        internal static List<string> s_pressed = new List<string>();
+        internal static Queue<string> s_typed = new Queue<string>();
         static List<Component> m_suspended;
         static string m_pendingScene;
         static bool m_pendingAdditive;
@@ -36,7 +40,7 @@ namespace UnityEngine
         {
             End();
             foreach (GameObject g in m_objects) { g.m_destroyed = true; foreach (Component c in g.m_components) c.m_destroyed = true; }
-            m_objects.Clear(); m_awoken.Clear(); m_nested.Clear(); m_delayedDestroy.Clear(); m_taps.Clear();
+            m_objects.Clear(); m_awoken.Clear(); m_nested.Clear(); m_delayedDestroy.Clear(); m_taps.Clear(); m_presses.Clear(); m_typed.Clear();
             Scenes.Clear();
             m_pendingScene = null; m_pendingOperation = null; m_suspended = null;
             Frame = 0; QuitRequested = false; LoadedScene = "";
@@ -55,6 +59,16 @@ namespace UnityEngine
             if (!m_taps.TryGetValue(frame, out List<Vector2> list)) m_taps[frame] = list = new List<Vector2>();
             list.Add(new Vector2(x, y));
         }
+
+        /// <summary>A press of the GUI button with this label on the given frame.</summary>
+        public static void Press(int frame, string label)
+        {
+            if (!m_presses.TryGetValue(frame, out List<string> list)) m_presses[frame] = list = new List<string>();
+            list.Add(label);
+        }
+
+        /// <summary>Text typed on the given frame: the frame's GUI text fields return these, in the order they are drawn.</summary>
+        public static void TypeText(int frame, params string[] texts) { m_typed[frame] = texts; }
 
         /// <summary>Runs the given number of frames, or until the game quits.</summary>
         public static void Run(int frames)
@@ -85,7 +99,7 @@ namespace UnityEngine
                 object r = Call(b, "Start", null);
                 if (r is IEnumerator routine) b.StartCoroutine(routine);
             }
-            foreach (MonoBehaviour b in live) if (Runs(b)) Call(b, "Update", null);
+            foreach (MonoBehaviour b in live) if (Runs(b) && b.m_started) Call(b, "Update", null);
             foreach (MonoBehaviour b in live)
             {
                 if (b.m_destroyed || !b.gameObject.activeInHierarchy) continue;
@@ -99,7 +113,10 @@ namespace UnityEngine
             }
             foreach (Coroutine co in m_nested.ToList()) co.Step();
             m_nested.RemoveAll(co => co.m_done);
-            foreach (MonoBehaviour b in live) if (Runs(b)) Call(b, "LateUpdate", null);
+            foreach (MonoBehaviour b in live) if (Runs(b) && b.m_started) Call(b, "LateUpdate", null);
+            s_pressed = m_presses.TryGetValue(Frame, out List<string> pressed) ? pressed : new List<string>();
+            s_typed = new Queue<string>(m_typed.TryGetValue(Frame, out string[] typed) ? typed : new string[0]);
+            foreach (MonoBehaviour b in live) if (Runs(b) && b.m_started) Call(b, "OnGUI", null);
             foreach (KeyValuePair<float, Object> d in m_delayedDestroy.Where(d => d.Key <= Time.time).ToList())
             {
                 m_delayedDestroy.Remove(d);
@@ -122,7 +139,7 @@ namespace UnityEngine
         /// <summary>Loads a scene now: drops what is not kept (unless additive) and creates the scene's object with its master.</summary>
         public static void LoadScene(string name, bool additive = false)
         {
-            if (!Scenes.TryGetValue(name, out Type master)) throw new ArgumentException("no scene named " + name);
+            if (name == null || !Scenes.TryGetValue(name, out Type master)) { Debug.LogError("Level '" + name + "' couldn't be loaded: it is not in the scene list"); return; }
             if (!additive)
                 foreach (GameObject g in m_objects.Where(g => !g.m_destroyed && g.transform.parent == null && !g.m_keep).ToList()) Destroy(g);
             LoadedScene = name;
@@ -130,7 +147,7 @@ namespace UnityEngine
             m_suspended = new List<Component>();
             GameObject root = new GameObject(name);
             Component c = root.AddComponent(master);
-            FillPlaceholders(c, new List<Type> { master });
+            FillPlaceholders(c, null, new List<Type> { master });
             List<Component> created = m_suspended;
             m_suspended = null;
             foreach (Component each in created) Awake(each);
@@ -142,36 +159,61 @@ namespace UnityEngine
             AsyncOperation op = m_pendingOperation;
             m_pendingScene = null;
             LoadScene(name, m_pendingAdditive);
-            op.isDone = true;
+            op.isDone = LoadedScene == name;
         }
 
         // a scene file would have filled the fields that point at scene objects: each one still empty (or an empty slot of
-        // such an array) gets a blank child object carrying what the field asks for
-        static void FillPlaceholders(Component owner, List<Type> chain)
+        // such an array) is linked to the matching component of its owner's object or parents, else to a script of that type
+        // the loaded scene already holds, else gets a blank child object carrying what the field asks for. A holder that keeps
+        // its own parts of another kind in a list or array points through a single field at another's part: a blank made for such a
+        // field does not link back to that holder
+        static void FillPlaceholders(Component owner, Component holder, List<Type> chain)
         {
-            if (chain.Count > 4) return;
+            if (chain.Count > 12) return;
             for (Type t = owner.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (f.FieldType.IsArray && f.GetValue(owner) is Array slots)
+                    if (f.FieldType.IsArray && SceneObject(f.FieldType.GetElementType()) && f.GetValue(owner) is Array slots)
                     {
                         for (int i = 0; i < slots.Length; i++)
                             if (!(slots.GetValue(i) is Object o && o != null)) slots.SetValue(Placeholder(owner, f.Name + "[" + i + "]", f.FieldType.GetElementType(), chain), i);
                     }
-                    else if (!(f.GetValue(owner) is Object existing && existing != null)) f.SetValue(owner, Placeholder(owner, f.Name, f.FieldType, chain));
+                    else if (SceneObject(f.FieldType) && !(f.GetValue(owner) is Object existing && existing != null))
+                        f.SetValue(owner, Link(owner, holder, f.FieldType) ?? Placeholder(owner, f.Name, f.FieldType, chain));
                 }
+        }
+
+        static bool SceneObject(Type type) { return type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type); }
+
+        static Component Link(Component owner, Component holder, Type type)
+        {
+            if (type == typeof(GameObject) || type == typeof(Transform)) return null;
+            for (Transform t = owner.transform; t != null; t = t.parent)
+            {
+                Component c = t.gameObject.m_components.FirstOrDefault(x => x != owner && (x != holder || !KeepsListOf(holder, owner.GetType())) && !x.m_destroyed && type.IsInstanceOfType(x));
+                if (c != null) return c;
+            }
+            if (!typeof(MonoBehaviour).IsAssignableFrom(type)) return null;
+            return m_objects.Where(g => !g.m_destroyed && !g.m_placeholder).SelectMany(g => g.m_components).FirstOrDefault(x => !x.m_destroyed && type.IsInstanceOfType(x));
+        }
+
+        static bool KeepsListOf(Component holder, Type part)
+        {
+            return holder.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f =>
+                (f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? f.FieldType.GetGenericArguments()[0] : null) is Type e
+                && e.IsAssignableFrom(part) && !e.IsAssignableFrom(holder.GetType()));
         }
 
         static Object Placeholder(Component owner, string name, Type type, List<Type> chain)
         {
-            if (!(type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) || type.IsAbstract || chain.Contains(type) || type.GetConstructor(Type.EmptyTypes) == null) return null;
+            if (type.IsAbstract || chain.Contains(type) || type.GetConstructor(Type.EmptyTypes) == null) return null;
             GameObject child = new GameObject(name) { m_placeholder = true };
             child.transform.SetParent(owner.transform, false);
             if (type == typeof(GameObject)) return child;
             if (type == typeof(Transform)) return child.transform;
             Component c = child.AddComponent(type);
-            FillPlaceholders(c, chain.Append(type).ToList());
+            FillPlaceholders(c, owner, chain.Append(type).ToList());
             return c;
         }
 
@@ -296,6 +338,7 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(source.name) { tag = source.tag, layer = source.layer };
             copy.m_active = source.m_active;
+            copy.m_placeholder = source.m_placeholder;
             map[source] = copy;
             map[source.transform] = copy.transform;
             copy.transform.localPosition = source.transform.localPosition;

@@ -33,6 +33,7 @@ namespace UnityEngine
             if (t != null) { t.position = position; t.rotation = rotation; }
             return copy;
         }
+        public static Object[] FindObjectsOfType(Type type) { return Loop.m_objects.Where(g => !g.m_destroyed && g.activeInHierarchy).SelectMany(g => g.GetComponents(type)).ToArray(); }
         public static void Destroy(Object obj) { Loop.Destroy(obj); }
         public static void Destroy(Object obj, float delay) { Loop.Destroy(obj, delay); }
         public static void DestroyImmediate(Object obj) { Loop.Destroy(obj); }
@@ -84,7 +85,14 @@ namespace UnityEngine
             return c;
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        public Component GetComponent(Type type) { return m_components.FirstOrDefault(c => !c.m_destroyed && type.IsInstanceOfType(c)); }
+        // a blank scene object carries whatever engine part its scripts ask it for
+        public Component GetComponent(Type type)
+        {
+            Component c = m_components.FirstOrDefault(x => !x.m_destroyed && type.IsInstanceOfType(x));
+            bool part = m_placeholder && type.Assembly == typeof(Component).Assembly && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract
+                && type != typeof(Transform) && type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component);
+            return c == null && part ? AddComponent(type) : c;
+        }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(string type) { return m_components.FirstOrDefault(c => !c.m_destroyed && c.GetType().Name == type); }
         public Component[] GetComponents(Type type) { return m_components.Where(c => !c.m_destroyed && type.IsInstanceOfType(c)).ToArray(); }
@@ -118,8 +126,7 @@ namespace UnityEngine
         public void BroadcastMessage(string method) { BroadcastMessage(method, null); }
         public void BroadcastMessage(string method, object value) { SendMessage(method, value); foreach (Transform c in transform) c.gameObject.BroadcastMessage(method, value); }
 
-        // a blank scene object carries whatever its scripts ask it for
-        T Part<T>() where T : Component { T c = GetComponent<T>(); return c == null && m_placeholder ? AddComponent<T>() : c; }
+        T Part<T>() where T : Component { return GetComponent<T>(); }
         public Renderer renderer { get { return Part<Renderer>(); } }
         public AudioSource audio { get { return Part<AudioSource>(); } }
         public Camera camera { get { return Part<Camera>(); } }
@@ -337,7 +344,9 @@ namespace UnityEngine
             if (m_waitFor is WWW www && !www.isDone) return;
             if (m_waitFor is AsyncOperation op && !op.isDone) return;
             m_waitFor = null;
-            if (!m_routine.MoveNext()) { m_done = true; return; }
+            // an exception ends this coroutine only, logged as the player logs it
+            try { if (!m_routine.MoveNext()) { m_done = true; return; } }
+            catch (Exception e) { Debug.LogException(e is TargetInvocationException t ? t.InnerException : e); m_done = true; return; }
             object cur = m_routine.Current;
             if (cur is WaitForSeconds w) m_waitUntil = Time.time + w.m_seconds;
             else if (cur is IEnumerator nested) { Coroutine inner = new Coroutine(nested); inner.Step(); m_waitFor = inner; Loop.m_nested.Add(inner); }

@@ -279,8 +279,9 @@ namespace UnityEngine
         public static void EndScrollView() { }
         public static void Space(float pixels) { }
         public static void Label(string text, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-        public static string TextField(string text, params GUILayoutOption[] options) { return text; }
+        // pressed and typed by the start or a test through Loop.Press and Loop.Type
+        public static bool Button(string text, params GUILayoutOption[] options) { return Loop.s_pressed.Remove(text); }
+        public static string TextField(string text, params GUILayoutOption[] options) { return Loop.s_typed.Count > 0 ? Loop.s_typed.Dequeue() : text; }
     }
 
     // ---- audio ----
@@ -293,12 +294,14 @@ namespace UnityEngine
         public float pan { get; set; }
         public bool loop { get; set; }
         public int priority { get; set; } = 128;
-        public float time { get; set; }
-        public int timeSamples { get; set; }
+        // the play position runs on the player's clock while the source plays, holds while paused, goes back to 0 on Stop
+        float m_time, m_since;
+        public float time { get { return isPlaying ? m_time + Time.realtimeSinceStartup - m_since : m_time; } set { m_time = value; m_since = Time.realtimeSinceStartup; } }
+        public int timeSamples { get { return (int)(time * 44100); } set { time = value / 44100f; } }
         public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Pause() { isPlaying = false; }
-        public void Stop() { isPlaying = false; time = 0; timeSamples = 0; }
+        public void Play() { if (!isPlaying) time = m_time; isPlaying = true; }
+        public void Pause() { m_time = time; isPlaying = false; }
+        public void Stop() { isPlaying = false; m_time = 0; }
     }
 
     // ---- particles and animation ----
@@ -381,9 +384,28 @@ namespace UnityEngine
         public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { return true; }
     }
 
+    // the stand-in's pack format: a zip whose entries are the assets, each named as it is loaded, its kind from its extension
+    // (text when it has none: a chart; .mp3 an audio clip, left blank)
     public class AssetBundle : Object
     {
         public readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+        internal static AssetBundle Read(byte[] bytes, string name)
+        {
+            AssetBundle bundle = new AssetBundle { name = name };
+            try
+            {
+                using (System.IO.Compression.ZipArchive zip = new System.IO.Compression.ZipArchive(new System.IO.MemoryStream(bytes)))
+                    foreach (System.IO.Compression.ZipArchiveEntry entry in zip.Entries)
+                    {
+                        System.IO.MemoryStream data = new System.IO.MemoryStream();
+                        using (System.IO.Stream stream = entry.Open()) stream.CopyTo(data);
+                        Object asset = Resources.Make(entry.Name, null, data.ToArray());
+                        bundle.assets[asset.name] = asset;
+                    }
+            }
+            catch (System.IO.InvalidDataException) { return null; }
+            return bundle;
+        }
         public bool Contains(string name) { return assets.ContainsKey(name); }
         public Object Load(string name) { return assets.TryGetValue(name, out Object o) ? o : null; }
         public void Unload(bool unloadAllLoadedObjects) { assets.Clear(); }
