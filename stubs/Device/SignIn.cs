@@ -1,4 +1,4 @@
-// stand-in for the Netmarble S (FenretoS) sign-in SDK behind the activity's NetmarbleS_* calls: signs in a guest player whose id and nick are settings
+// stand-in for the Netmarble S (FenretoS) sign-in SDK behind the activity's NetmarbleS_* calls: signs in a player whose account type, id and nick are settings
 using System.Text;
 
 namespace StandIn
@@ -6,10 +6,11 @@ namespace StandIn
     public static class SignIn
     {
         // settings (the start and tests set them)
-        public static string PlayerID = "guest";
-        public static string Nick = "Guest";
+        public static string PlayerID = "player";
+        public static string Nick = "Player";
+        public static bool Guest;                       // a guest sign-in instead of a member's
 
-        const int GuestAccount = 3;                     // the account type a guest sign-in reports (the game's PLAYER_AUTH_TYPE.GUEST)
+        const int MemberAccount = 2, GuestAccount = 3;  // the account types a sign-in reports (the game's PLAYER_AUTH_TYPE.NETMARBLE_ID, GUEST)
 
         internal static bool Answer(string method, object[] args)
         {
@@ -19,12 +20,12 @@ namespace StandIn
                 case "NetmarbleS_OpenDashboardOrLogin":
                 case "NetmarbleS_Relogin":
                 case "NetmarbleS_GetMyProfile":
-                    Device.Send("NetS_ReturnValue", Params("INSTANT_ID", PlayerID, "NETMARBLE_ID", PlayerID, "ACCOUNT_TYPE", GuestAccount.ToString(), "NICK_NAME", Nick, "SEX_TYPE", "0"));
+                    Device.Send("NetS_ReturnValue", Params("INSTANT_ID", PlayerID, "NETMARBLE_ID", PlayerID, "ACCOUNT_TYPE", (Guest ? GuestAccount : MemberAccount).ToString(), "NICK_NAME", Nick, "SEX_TYPE", "0"));
                     return true;
                 case "NetmarbleS_GetFriendList":
                 case "NetmarbleS_GetFriendProfile":
                 case "NetmarbleS_AddFriend":
-                    Device.Send("NetS_Result_Error", "a guest has no friends");
+                    Device.Send("NetS_Result_Error", "no friends");
                     return true;
             }
             return false;
