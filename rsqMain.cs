@@ -51,7 +51,7 @@ public static class rsqMain
 
 		Keep<AndroidToolkitManager>("AndroidToolkitManager");
 		rsqNetworkManager net = Keep<rsqNetworkManager>("rsqNetworkManager");
-		if (webURL != net.baseWebURL) net.fileURL = webURL + "/rs/Music";	// the song files from the same server once it is set
+		if (webURL != net.baseWebURL) { net.fileURL = webURL + "/rs/Music"; net.newsFeedURL = webURL; }	// the song files and the news feed from the same server once it is set
 		net.baseWebURL = webURL;
 		Keep<midetorNativeProcessManager>("midetorNativeProcessManager").netManager = net;
 		AnyClient client = Keep<AnyClient>("AnyClient");

@@ -13,6 +13,7 @@ namespace StandIn
         public static string CarrierName = "KT";
         public static string MarketName = "KT";        // SKT, KT, LGT, Google or Etc
         public static int PopupButton = 0;             // the button the player presses on each alert popup, 0 = first
+        public static readonly List<string> Popups = new List<string>();   // each alert popup shown, "title: message" (emptied by Install)
 
         const string Manager = "AndroidToolkitManager"; // the object the plugin sends its answers to (UnitySendMessage)
         const string PumpName = "StandIn.Device";
@@ -22,6 +23,7 @@ namespace StandIn
         public static void Install()
         {
             m_pending.Clear();
+            Popups.Clear();
             Store.Reset();
             AndroidJavaObject.Handler = Answer;
         }
@@ -40,9 +42,9 @@ namespace StandIn
                     Send("RespondMarketName", MarketName);
                     Send("RespondModelID", DeviceID);
                     break;
-                case "AlertPopup_1Btn": Click(1); break;
-                case "AlertPopup_2Btn": Click(2); break;
-                case "AlertPopup_Btns": Click(1 + args[3].ToString().Split("&&").Length); break;
+                case "AlertPopup_1Btn": Click(args, 1); break;
+                case "AlertPopup_2Btn": Click(args, 2); break;
+                case "AlertPopup_Btns": Click(args, 1 + args[3].ToString().Split("&&").Length); break;
                 case "TakePicture":
                     Send("ProfilePicture_Cancel", "");     // no camera or gallery here: the player backs out
                     break;
@@ -54,7 +56,11 @@ namespace StandIn
             return null;
         }
 
-        static void Click(int buttons) { Send("EventAlertViewClick", System.Math.Clamp(PopupButton, 0, buttons - 1).ToString()); }
+        static void Click(object[] popup, int buttons)
+        {
+            Popups.Add(popup[0] + ": " + popup[1]);
+            Send("EventAlertViewClick", System.Math.Clamp(PopupButton, 0, buttons - 1).ToString());
+        }
 
         /// <summary>Queues a message to AndroidToolkitManager, delivered on the next frame (UnitySendMessage).</summary>
         internal static void Send(string method, string value)

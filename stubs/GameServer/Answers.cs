@@ -215,7 +215,7 @@ namespace StandIn
                     .Where(r => r.user_id == p.user_id).ToArray(),
             });
 
-            // the news feed (the game names its own address for it): kept
+            // the news feed (the game's own setting for its address, rsqNetworkManager.newsFeedURL, which the start points here): kept
             On<rsqPacket_send_NEWS_FEED>("/codeigniter/index.php/newsfeed/insert", p => { NewsFeed.Add(p); return new rsqPacket_recv_NEWS_FEED(); });
         }
     }

@@ -44,6 +44,7 @@ public class rsqNetworkManager : MonoBehaviour
     public int serverPort = 8080;
     public string baseWebURL = "https://game-api.example";    // 웹 게임 서버 주소 (Start에서 URL 테이블을 만든다)
     public string fileURL = "http://files.game-cdn.example/rs/Music";    // 곡 파일 서버 주소 (FILE_URL)
+    public string newsFeedURL = "https://feed.news.example";    // 뉴스피드 서버 주소
 
     // 웹서비스 서버 주소
     private string m_serverAddress;
@@ -159,6 +160,7 @@ public class rsqNetworkManager : MonoBehaviour
 		m_lUrl.Add(NETWORK_PACKET_TYPE.NOTICE_PAGE_URL, m_baseWebURL+"/play/notice_select");
 		m_lUrl.Add(NETWORK_PACKET_TYPE.SERVER_MANAGEMENT,m_baseWebURL+"/inspection/inspection_check");
 		m_lUrl.Add(NETWORK_PACKET_TYPE.POINT_SHOP_LIST, m_baseWebURL + "/billing/pidlist_select");
+		m_lUrl.Add(NETWORK_PACKET_TYPE.NEWS_FEED, newsFeedURL + "/codeigniter/index.php/newsfeed/insert");
     }
 
     private bool m_bRequestToStopCoroutine = false;
@@ -392,7 +394,7 @@ public class rsqNetworkManager : MonoBehaviour
 
     public void CreatePacket__NEWS_FEED(NEWS_FEED_EVENT eventType, PLAY_RANK rank, string title, string singer, string difficulty, int score)
     {
-        m_serverAddress = "https://feed.news.example/codeigniter/index.php/newsfeed/insert";
+        m_serverAddress = m_lUrl[NETWORK_PACKET_TYPE.NEWS_FEED];
 
         ClearPacket();
         m_sendPacket = new rsqPacket_send_NEWS_FEED(eventType, rank, title, singer, difficulty, score);

@@ -369,7 +369,7 @@ public class rsqTUX_AddOn_ShopList : rsqTUX_SlideListAddOn
 
 				if( rsqFileSaveData.I.IS_GUEST_USER == false )
 				{
-					rsqPacket		send_packet	= new rsqPacket_recv_GET_USER_POINT();
+					rsqPacket		send_packet	= new rsqPacket_send_GET_USER_POINT();
 
 					rsqApplication.I.NATIVE.BackgroundNetworking( send_packet, NETWORK_PACKET_TYPE.GET_USER_POINT, new FUNC_BACKGROUND_WEB_CONNECTION( UpdateUserPoint ) );
 				}

@@ -140,7 +140,7 @@ public class rsqTUX_Proc_Shop_Renew : rsqTUX_ProcBase {
 				NativeEventData.I.ClearEvent("IAP_Purchase");
 
 				if( rsqFileSaveData.I.IS_GUEST_USER == false ){
-					rsqPacket packet = new rsqPacket_recv_GET_USER_POINT();
+					rsqPacket packet = new rsqPacket_send_GET_USER_POINT();
 					rsqApplication.I.NATIVE.BackgroundNetworking( packet, NETWORK_PACKET_TYPE.GET_USER_POINT, UpdateUserPoint );
 				}
 				ChangeObjState ( (int)STATE.ST_POPUP_PURCHASE_END );
