@@ -581,7 +581,7 @@ public class rsqNoteList
 		}
 		if (m_iFlowColor_PrevChecked < m_lFlowColor.Count)
 		{
-			if (m_lFlowColor[m_iFlowColor_PrevChecked].EVENT_TIME < tPlay)
+			if (m_lFlowColor[m_iFlowColor_PrevChecked].EVENT_TIME <= tPlay)
 			{
 				if (m_iFlowColor_PrevChecked+1 < m_lFlowColor.Count)
 				{
