@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -21,6 +22,8 @@ namespace StandIn
         readonly object m_lock = new object();
 
         public int Port { get; private set; }
+        /// <summary>The folder of song packs, one folder of asset files per pack (null: none).</summary>
+        public string Packs;
         /// <summary>The address to give rsqNetworkManager.baseWebURL.</summary>
         public string BaseURL { get { return "http://127.0.0.1:" + Port; } }
 
@@ -66,6 +69,12 @@ namespace StandIn
             {
                 try
                 {
+                    Match pack = Regex.Match(context.Request.Url.AbsolutePath, "/ANDROID/([^/]+)\\.unity3d$");
+                    if (pack.Success)
+                    {
+                        ServePack(pack.Groups[1].Value, response);
+                        return;
+                    }
                     MemoryStream body = new MemoryStream();
                     context.Request.InputStream.CopyTo(body);
                     string json = Data(context.Request.ContentType ?? "", body.ToArray(), out bool encoded);
@@ -86,6 +95,23 @@ namespace StandIn
                     response.StatusCode = 500;
                 }
             }
+        }
+
+        // a song pack as the engine stand-in reads one: a zip whose entries are the pack folder's files (404 when the folder lacks it)
+        void ServePack(string name, HttpListenerResponse response)
+        {
+            string folder = Packs == null ? null : Path.Combine(Packs, name);
+            if (folder == null || name.Contains("..") || !Directory.Exists(folder))
+            {
+                response.StatusCode = 404;
+                return;
+            }
+            MemoryStream zip = new MemoryStream();
+            using (ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+                foreach (string file in Directory.GetFiles(folder))
+                    archive.CreateEntryFromFile(file, Path.GetFileName(file));
+            response.ContentType = "application/octet-stream";
+            response.OutputStream.Write(zip.GetBuffer(), 0, (int)zip.Length);
         }
 
         // the packet is the form field "data": UTF-8 bytes in a multipart form, or text (XOR/base64 when encoding_type is sent) in a plain form

@@ -153,6 +153,17 @@ namespace UnityEngine
             foreach (Component each in created) Awake(each);
         }
 
+        /// <summary>Fills a scene object that a test builds as loading its scene would: its empty scene-object fields and array slots
+        /// are linked or get blank objects, to any depth, before the new objects awake.</summary>
+        public static void Fill(Component c)
+        {
+            m_suspended = new List<Component>();
+            FillPlaceholders(c, null, new List<Type> { c.GetType() });
+            List<Component> created = m_suspended;
+            m_suspended = null;
+            foreach (Component each in created) Awake(each);
+        }
+
         static void LoadPending()
         {
             string name = m_pendingScene;
