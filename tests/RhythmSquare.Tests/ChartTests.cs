@@ -29,6 +29,22 @@ public class ChartTests
         Assert.Equal((3, 1, 2.5), (longNote.GetKey(), longNote.GetBar(), longNote.GetTotalBar_End()));
     }
 
+    // a chart without flow events gets the note list's own, 3 s apart: at an event's own time that event's colour holds
+    [Fact]
+    public void AtAFlowEventsOwnTimeTheFlowColourSettlesOnThatEvent()
+    {
+        Game.Fresh();
+        rsqBMSReader br = new rsqBMSReader();
+        rsqNoteList nl = new rsqNoteList();
+        br.Load(new TextAsset(Chart));
+        nl.Parse(br);
+
+        nl.CalculateFlowColor(3f);
+        int atEvent = nl.GetCurrentFlow__Color();
+        nl.CalculateFlowColor(4f);
+        Assert.Equal(atEvent, nl.GetCurrentFlow__Color());
+    }
+
     [Fact]
     public void MissingChartGivesTheReadersError()
     {

@@ -15,13 +15,15 @@ static class Phone
         return midetorApplication.I.NATIVE;
     }
 
-    // signs in on the device (a guest) and logs in to the game server, as the boot does
+    // signs in on the device (a member) as scnSplash does, then runs the boot's first load: saved files and songs, login to the game server, song list, points
     public static void SignIn(midetorNativeProcessManager native)
     {
         native.FenretoS_AutoLogin();
         Xunit.Assert.True(Wait(() => native.GetLoadingStatus() == LOAD_PROCESS_STATUS.COMPLETE), "signed in");
-        native.RequestAutoLogin();
-        Xunit.Assert.True(Wait(() => native.GetLoadingStatus() == LOAD_PROCESS_STATUS.COMPLETE), "logged in");
+        rsqFileSaveData.I.SetAuthenticatedUser();
+        rsqFileMusicPack.I.Load(false);
+        midetorApplication.I.FIRST_LOAD.StartLoad(null);
+        Xunit.Assert.True(Wait(() => midetorApplication.I.FIRST_LOAD.IsLoadEnd()), "logged in");
     }
 
     // runs frames until done, giving the web requests real time
