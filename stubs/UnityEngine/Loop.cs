@@ -153,6 +153,17 @@ namespace UnityEngine
             foreach (Component each in created) Awake(each);
         }
 
+        /// <summary>Fills a scene object that a test builds as loading its scene would: its empty scene-object fields and array slots
+        /// are linked or get blank objects, to any depth, before the new objects awake.</summary>
+        public static void Fill(Component c)
+        {
+            m_suspended = new List<Component>();
+            FillPlaceholders(c, null, new List<Type> { c.GetType() });
+            List<Component> created = m_suspended;
+            m_suspended = null;
+            foreach (Component each in created) Awake(each);
+        }
+
         static void LoadPending()
         {
             string name = m_pendingScene;
@@ -164,7 +175,8 @@ namespace UnityEngine
 
         // a scene file would have filled the fields that point at scene objects: each one still empty (or an empty slot of
         // such an array) is linked to the matching component of its owner's object or parents, else to a script of that type
-        // the loaded scene already holds, else gets a blank child object carrying what the field asks for. A holder that keeps
+        // the loaded scene already holds, else gets a blank child object carrying what the field asks for. A field of the owner's
+        // own kind points at a part or a neighbour, never at a parent: it is not linked. A holder that keeps
         // its own parts of another kind in a list or array points through a single field at another's part: a blank made for such a
         // field does not link back to that holder
         static void FillPlaceholders(Component owner, Component holder, List<Type> chain)
@@ -188,7 +200,7 @@ namespace UnityEngine
 
         static Component Link(Component owner, Component holder, Type type)
         {
-            if (type == typeof(GameObject) || type == typeof(Transform)) return null;
+            if (type == typeof(GameObject) || type == typeof(Transform) || type.IsInstanceOfType(owner)) return null;
             for (Transform t = owner.transform; t != null; t = t.parent)
             {
                 Component c = t.gameObject.m_components.FirstOrDefault(x => x != owner && (x != holder || !KeepsListOf(holder, owner.GetType())) && !x.m_destroyed && type.IsInstanceOfType(x));
