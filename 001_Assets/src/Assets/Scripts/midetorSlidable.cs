@@ -18,12 +18,12 @@ public class midetorSlidable : midetorUnity{
 		ST_P_02_PURCHASE,
 		ST_P_03_START_DOWNLOAD,
 		ST_P_04_DOWNLOADING,
-		BTN_IN,
 		BTN_OUT,
 		IDLE_0,
 
 		// the states above under the names subclasses use
 		LIVE = ST_LIVE,
+		BTN_IN = ST_LIVE,
 		IDLE_1 = ST_LIVE,
 		MAIN = ST_LIVE,
 		ST_IDLE = ST_LIVE,
