@@ -8,6 +8,7 @@ public class BootTests
     [Fact]
     public void TheStartBootsToTheMainMenu()
     {
+        Game.Fresh();
         using GameServer web = GameServer.Start();
         using AnyServer any = AnyServer.StartAnywhere();
         rsqMain.webURL = web.BaseURL;
@@ -28,6 +29,7 @@ public class BootTests
     [Fact]
     public void WithoutTheGameServerTheSplashEndsTheGame()
     {
+        Game.Fresh();
         GameServer web = GameServer.Start();
         rsqMain.webURL = web.BaseURL;
         web.Dispose();

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -10,7 +11,17 @@ static class Game
     [ModuleInitializer]
     internal static void Init() { Application.DataFolder = DataFolder; }
 
-    public static void Fresh() { Loop.Reset(); }
+    // a new install on a new process: nothing saved, the game's statics as they start, a fresh player
+    public static void Fresh()
+    {
+        foreach (string entry in Directory.GetFileSystemEntries(DataFolder))
+            if (Directory.Exists(entry)) Directory.Delete(entry, true); else System.IO.File.Delete(entry);
+        foreach (System.Type type in typeof(rsqMain).Assembly.GetTypes())      // each singleton anew (a scene object's registers as it wakes)
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                if (f.FieldType == type && !f.IsInitOnly && !f.IsLiteral && !type.ContainsGenericParameters)
+                    f.SetValue(null, typeof(Component).IsAssignableFrom(type) ? null : System.Activator.CreateInstance(type, true));
+        Loop.Reset();
+    }
 
     public static string File(string name) { return Path.Combine(midetorApplication.I.DocumentPath, name); }
 }

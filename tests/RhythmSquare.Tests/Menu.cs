@@ -32,6 +32,7 @@ static class Menu
 	// again); the scene's objects are placed before its first frame, then the title is touched and single play chosen
 	public static MenuScene Open(GameServer server)
 	{
+		Game.Fresh();
 		rsqMain.webURL = server.BaseURL;
 		do
 		{

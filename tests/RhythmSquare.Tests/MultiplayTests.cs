@@ -43,6 +43,7 @@ public class MultiplayTests
     [Fact]
     public void TwoPlayersMeetChatReadyAndPlayAndAJoinToNoRoomIsRefused()
     {
+        Game.Fresh();
         using AnyServer server = AnyServer.StartAnywhere();
         server.Log = line => System.Console.WriteLine("SERVER " + line);
         rsqMain.brouterTCP = server.BrouterPort_TCP;

@@ -9,6 +9,7 @@ static class Phone
 {
     public static midetorNativeProcessManager Start(GameServer server, Action inspector = null)
     {
+        Game.Fresh();
         rsqMain.webURL = server.BaseURL;
         rsqMain.Setup();
         inspector?.Invoke();    // what the first scene set on those objects, before they start

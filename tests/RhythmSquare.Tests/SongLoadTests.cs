@@ -10,7 +10,7 @@ public class SongLoadTests
 {
     static GameServer Server()
     {
-        string packs = Path.Combine(Game.DataFolder, "packs"), pack = Path.Combine(packs, "M900");
+        string packs = Game.DataFolder + "-packs", pack = Path.Combine(packs, "M900");
         Directory.CreateDirectory(pack);
         File.WriteAllText(Path.Combine(pack, "M900_rNORMAL"), "#BPM 120\n#00113:20101\n#00201:20A\n");
         File.WriteAllText(Path.Combine(pack, "M900_rMP3.mp3"), "");

@@ -1,4 +1,3 @@
-using System.IO;
 using StandIn;
 using Xunit;
 
@@ -9,7 +8,7 @@ public class TutorialTests
     [Fact]
     public void OnAFirstRunTheBootPlaysTheTutorialAndTapsOnTimeClearIt()
     {
-        foreach (string file in Directory.GetFiles(Game.DataFolder)) File.Delete(file);     // a first run: nothing saved
+        Game.Fresh();     // a first run: nothing saved
         using GameServer web = GameServer.Start();
         rsqMain.webURL = web.BaseURL;
         rsqMain.Boot();
