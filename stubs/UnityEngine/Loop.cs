@@ -43,7 +43,7 @@ namespace UnityEngine
             m_objects.Clear(); m_awoken.Clear(); m_nested.Clear(); m_delayedDestroy.Clear(); m_taps.Clear(); m_presses.Clear(); m_typed.Clear();
             Scenes.Clear();
             m_pendingScene = null; m_pendingOperation = null; m_suspended = null;
-            Frame = 0; QuitRequested = false; LoadedScene = "";
+            Frame = 0; QuitRequested = false; LoadedScene = ""; TouchScreenKeyboard.s_open = null;
             Time.Reset(); Input.Reset();
         }
 
@@ -116,6 +116,7 @@ namespace UnityEngine
             foreach (MonoBehaviour b in live) if (Runs(b) && b.m_started) Call(b, "LateUpdate", null);
             s_pressed = m_presses.TryGetValue(Frame, out List<string> pressed) ? pressed : new List<string>();
             s_typed = new Queue<string>(m_typed.TryGetValue(Frame, out string[] typed) ? typed : new string[0]);
+            TouchScreenKeyboard.Type(s_typed);
             foreach (MonoBehaviour b in live) if (Runs(b) && b.m_started) Call(b, "OnGUI", null);
             foreach (KeyValuePair<float, Object> d in m_delayedDestroy.Where(d => d.Key <= Time.time).ToList())
             {

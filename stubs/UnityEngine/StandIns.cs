@@ -420,13 +420,18 @@ namespace UnityEngine
 
     public struct NetworkPlayer { }
 
-    // what the user would type: text and done are left for a test to set
+    // the on-screen keyboard: the first text typed on a frame (Loop.TypeText) goes into the open keyboard, which the user then closes as done
     public class TouchScreenKeyboard
     {
+        internal static TouchScreenKeyboard s_open;
         public static bool hideInput { get; set; }
         public static TouchScreenKeyboard Open(string text, Enum keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
         {
-            return new TouchScreenKeyboard { text = text ?? "", active = true };
+            return s_open = new TouchScreenKeyboard { text = text ?? "", active = true };
+        }
+        internal static void Type(Queue<string> typed)
+        {
+            if (s_open != null && s_open.active && !s_open.done && typed.Count > 0) { s_open.text = typed.Dequeue(); s_open.done = true; }
         }
         public string text { get; set; } = "";
         public bool active { get; set; }

@@ -1,140 +1,151 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using StandIn;
 using UnityEngine;
 using Xunit;
 
-// job 13: two AnyClient objects through the stand-in's frame loop against the AnyServer stand-in
+// job 13: online play through the screens against other phones (plain AnyClients) on the multiplayer stand-in: the room list
+// add-on joins a room and is refused one that is gone, the chat room processor chats and readies and the game scene is entered,
+// the online result processor shows the other's score. Only scene data is built here: the TUX screens and the colour table.
 public class MultiplayTests
 {
-    // the scene between two scenes, kept from moving on: no song is loaded, so the game scene would go back to the menu
-    class Intersection : MonoBehaviour { }
-
     // frames at a real pace (the packets travel through real sockets), bounded
     static bool Until(Func<bool> condition, int maxFrames = 1000)
     {
         return Loop.RunUntil(() => { if (condition()) return true; Thread.Sleep(5); return false; }, maxFrames);
     }
 
-    static AnyClient NewClient(string name, AnyServer server)
-    {
-        midetorApplication.I.SetAnyClient(null);
-        AnyClient client = new GameObject(name).AddComponent<AnyClient>();
-        client.anyBrouterPort_TCP = server.BrouterPort_TCP;
-        client.anyBrouterPort_UDP = server.BrouterPort_UDP;
-        Loop.Run(1);
-        return client;
-    }
-
     static void Register(AnyClient client, string id, string nick)
     {
         client.ConnectToAnyBrouter();
         Assert.True(Until(() => client.GetResult() != ANY_NET_RESULT.PROCESS), id + " connects");
-        Assert.Equal(ANY_NET_RESULT.SUCCESS, client.GetResult());
         client.RegistToAnyBrouter(id, nick);
         Assert.True(Until(() => client.GetResult() == ANY_NET_RESULT.SUCCESS && client.IsInRoomList()), id + " registers");
-        Assert.True(client.UID > 0);
     }
 
-    static List<T> Copy<T>(List<T> list) { lock (list) return list.ToList(); }
+    // another phone: an AnyClient of its own, registered on the stand-in
+    static AnyClient OtherPhone(AnyServer any, string id)
+    {
+        AnyClient mine = midetorApplication.I.CLIENT;
+        midetorApplication.I.SetAnyClient(null);
+        AnyClient client = new GameObject(id).AddComponent<AnyClient>();
+        client.anyBrouterPort_TCP = any.BrouterPort_TCP;
+        client.anyBrouterPort_UDP = any.BrouterPort_UDP;
+        Loop.Run(1);
+        midetorApplication.I.SetAnyClient(mine);
+        Register(client, id, id);
+        return client;
+    }
+
+    // another phone opens a room with a song; the screen's room list shows it
+    static AnyRoomUnit OpenRoom(AnyClient phone)
+    {
+        phone.RequestCreateRoom();
+        Assert.True(Until(() => phone.GetResult() == ANY_NET_RESULT.SUCCESS && phone.IsConnected(NET_CONNECT_TYPE.DEDICATED)), "room created");
+        phone.BroadCast_ChangeRoomData("E001", BMS_DIFFICULTY.EASY);
+        AnyRoomUnit room = null;
+        Assert.True(Until(() => (room = AnyRoomList.I.GetRoomWithRID(phone.RID)) != null && room.m_MID == "E001", 2000), "room listed");
+        return room;
+    }
+
+    // a TUX screen of scnTUX_Main: its processor loaded as a scene of its own (so the scene objects it points at are filled as
+    // a scene load fills them), with a main group of its kind
+    static T Screen<T>(string name, TUX_MAIN_COMPONENT kind) where T : Component
+    {
+        Loop.Scenes[name] = typeof(T);
+        Loop.LoadScene(name, true);
+        GameObject root = GameObject.Find(name);
+        if (kind != TUX_MAIN_COMPONENT.NONE) root.AddComponent<rsqTUX_MainGroup>().TUX_ComponentType = kind;
+        return root.GetComponent<T>();
+    }
+
+    // a touch on a room button of the list: the add-on's handler of the button's touch-up, with the room the button shows
+    static void TouchRoom(scnTUXAddOn_RoomList list, AnyRoomUnit room)
+    {
+        scnTUXAddOn_RoomList_DataUnit shown = new scnTUXAddOn_RoomList_DataUnit();
+        shown.SetData(room.m_RID, room.m_iRoom, room.m_name, room.m_MID, room.m_difficulty, room.NUM_PLAYER, true);
+        list.ButtonTouchEvent(null, TOUCH_STATE.UP, shown);
+    }
 
     [Fact]
-    public void TwoPlayersMeetChatReadyAndPlayAndAJoinToNoRoomIsRefused()
+    public void AJoinedRoomChatsReadiesPlaysAndShowsTheResultAndARoomThatIsGoneIsRefused()
     {
-        using AnyServer server = AnyServer.StartAnywhere();
-        server.Log = line => System.Console.WriteLine("SERVER " + line);
-        rsqMain.brouterTCP = server.BrouterPort_TCP;
-        rsqMain.brouterUDP = server.BrouterPort_UDP;
+        using GameServer web = GameServer.Start();
+        using AnyServer any = AnyServer.StartAnywhere();
+        rsqMain.webURL = web.BaseURL;
+        Phone.Brouter(any);
         rsqMain.Setup();
-        Loop.Scenes[rsqDefine.LEVEL__INTERSECTION] = typeof(Intersection);
+        rsqTUX_Manager tux = GameObject.Find("rsqTUX_Manager").GetComponent<rsqTUX_Manager>();
+        tux.globalColor__Type = ((TUX_GLOBAL__COLOR_TYPE[])Enum.GetValues(typeof(TUX_GLOBAL__COLOR_TYPE))).Distinct().ToArray();
+        foreach (FieldInfo colors in typeof(rsqTUX_Manager).GetFields().Where(f => f.FieldType == typeof(Color[]))) colors.SetValue(tux, new Color[tux.globalColor__Type.Length]);
         Loop.Run(1);
-        midetorApplication.I.TUX.globalColor__Type = new TUX_GLOBAL__COLOR_TYPE[0];
-        AnyClient first = midetorApplication.I.CLIENT, second = NewClient("second", server);
-        midetorApplication.I.SetAnyClient(first);
+        Phone.SignIn(midetorApplication.I.NATIVE);
+        rsqFileMusicPack.I.Load(false);	// as the splash does after the sign-in
+        AnyRoomList.I.Clear();
+        AnyClient me = midetorApplication.I.CLIENT;
         try
         {
-            // the chat room screen: its main group (with a plain processor: the chat room's own is not in the build yet)
-            // registers with the TUX manager, which then shows the chat room preset
-            GameObject chatRoomObject = new GameObject("TUX_ChatRoom");
-            chatRoomObject.AddComponent<rsqTUX_ProcBase>();
-            rsqTUX_MainGroup chatRoom = chatRoomObject.AddComponent<rsqTUX_MainGroup>();
-            chatRoom.TUX_ComponentType = TUX_MAIN_COMPONENT.CENTER_CHAT_ROOM;
-            chatRoom.m_lGroupAll = new rsqTUX_GroupBase[0];
-            chatRoom.m_lObjectAll = new rsqTUX_ObjectBase[0];
-            chatRoom.m_lListAll = new midetorTUX_SlideListAddOn[0];
-            chatRoom.m_lTagAll = new rsqTUX_Tag[0];
-            Loop.Run(3);
-            IEnumerator change = midetorApplication.I.TUX.ChangeTUX_Crt(TUX_MENU_PRESET.MULTI_CHAT_ROOM);
-            while (change.MoveNext()) { }
-            Assert.Equal(TUX_MENU_PRESET.MULTI_CHAT_ROOM, midetorApplication.I.TUX.PRESET);
-
-            // the first registers and creates a room on the dedicated server
-            Register(first, "first-id", "First");
-            first.RequestCreateRoom();
-            Assert.True(Until(() => first.GetResult() == ANY_NET_RESULT.SUCCESS && first.IsConnected(NET_CONNECT_TYPE.DEDICATED)), "room created");
-            int rid = first.RID;
-
-            // the second registers and sees the room in its room list
-            AnyRoomList.I.Clear();
-            AnyRoomList.I.InitRefreshedData();
-            Register(second, "second-id", "Second");
-            AnyRoomUnit room = null;
-            Assert.True(Until(() => AnyRoomList.I.IsAllRoomRefreshed() && (room = Copy(AnyRoomList.I.GetRoomList()).FirstOrDefault(r => r.m_RID == rid)) != null), "room listed");
-            Assert.Equal("First의 방", room.m_name);
-            Assert.Equal(first.UID, room.m_UID[0]);
-
-            // a join to a room that does not exist is refused: the client is back in the room list (refreshed) with a failed result
-            AnyRoomList.I.InitRefreshedData();
-            second.RequestJoinToRoom(new AnyRoomUnit { m_RID = rid + 1000 });
-            Assert.True(Until(() => second.GetResult() != ANY_NET_RESULT.PROCESS && second.IsInRoomList() && AnyRoomList.I.IsAllRoomRefreshed()), "join refused");
-            Assert.Equal(ANY_NET_RESULT.FAIL, second.GetResult());
-            Assert.False(second.IsConnected(NET_CONNECT_TYPE.DEDICATED));
-
-            // the second joins the listed room; the dedicated server seats it and both players are in the room's user list
-            second.RequestJoinToRoom(room);
-            Assert.True(Until(() => second.GetResult() == ANY_NET_RESULT.SUCCESS && second.IsConnected(NET_CONNECT_TYPE.DEDICATED)
-                && server.SentTo(second.UID, CMD.BRC__D_C__GamePlayerDataChange) > 0 && AnyUserList_InArena.I.COUNT_LIVE == 2 && AnyUserList_InArena.I.GetUser_WithUID(first.UID) != null && AnyUserList_InArena.I.GetUser_WithUID(second.UID) != null), "joined");
-            Assert.Equal(rid, second.RID);
-
-            // a chat line from the first reaches the second
-            List<string> heard = new List<string>();
-            second.SetChatEvent((sender, text) => { lock (heard) heard.Add(sender + ": " + text); });
-            first.BroadCast_Chat("hello from first");
-            Assert.True(Until(() => Copy(heard).Contains(first.UID + ": hello from first")), "chat heard");
-
-            // both ready in the lobby: both go to the game loading
-            List<string> lobby = new List<string>();
-            first.SetSync_ReadyInLobbyEvent((uid, result) => { lock (lobby) lobby.Add(uid + ":" + result); });
-            second.SetSync_ReadyInLobbyEvent((uid, result) => { lock (lobby) lobby.Add(uid + ":" + result); });
-            first.Sync_ReadyInLobby(true);
-            Assert.True(Until(() => Copy(lobby).Contains(second.UID + ":0") && AnyUserList_InArena.I.GetUser_WithUID(first.UID).bReady), "first ready seen");
-            second.Sync_ReadyInLobby(true);
-            Assert.True(Until(() => Copy(lobby).Contains(first.UID + ":1") && Copy(lobby).Contains(second.UID + ":1")), "both to loading");
-
-            // the chart is loaded on both: the game starts
-            midetorApplication.I.ChangeAppState(null, rsqDefine.LEVEL__MAIN_GAME);
+            Register(me, rsqFileSaveData.I.USER_ID, rsqFileSaveData.I.USER_NICK);	// as scnLogo registers the signed-in player
+            AnyClient other = OtherPhone(any, "Other"), leaver = OtherPhone(any, "Leaver");
+            scnTUXProc_RoomList lobby = Screen<scnTUXProc_RoomList>("TUX_RoomList", TUX_MAIN_COMPONENT.CENTER_ROOM_LIST);
+            scnTUXAddOn_RoomList list = Screen<scnTUXAddOn_RoomList>("RoomList", TUX_MAIN_COMPONENT.NONE);
+            lobby.GetComponent<rsqTUX_MainGroup>().m_lListAll = new midetorTUX_SlideListAddOn[] { list };
+            scnTUXProc_ChatRoom chatRoom = Screen<scnTUXProc_ChatRoom>("TUX_ChatRoom", TUX_MAIN_COMPONENT.CENTER_CHAT_ROOM);
             Loop.Run(2);
-            Assert.Equal(rsqDefine.LEVEL__MAIN_GAME, midetorApplication.I.GetAppState());
-            List<string> start = new List<string>();
-            first.SetSync_ReadyInGameEvent((uid, result) => { lock (start) start.Add(uid + ":" + result); });
-            second.SetSync_ReadyInGameEvent((uid, result) => { lock (start) start.Add(uid + ":" + result); });
-            first.Sync_ReadyInGame();
-            second.Sync_ReadyInGame();
-            Assert.True(Until(() => Copy(start).Contains(first.UID + ":1") && Copy(start).Contains(second.UID + ":1")), "game started");
+            tux.ChangeTUX_Async(TUX_MENU_PRESET.MULTI_ROOMLIST, TUX_MENU_MOVE_TOWARD.FORWARD, TUX_GLOBAL__COLOR_TYPE.MULTIPLAY_ROOM_LIST);
 
-            // a score update from the first reaches the second
-            first.SendCurrentScore(12345);
-            Assert.True(Until(() => AnyUserList_InArena.I.GetUser_WithUID(first.UID).Score == 12345 && server.SentTo(second.UID, CMD.BRC__D_C__GamePlayerScoreUpdate) > 0), "score relayed");
+            // a room another phone left stays listed a few refreshes after it is gone: joining it is refused, the screen stays on the list
+            AnyRoomUnit gone = OpenRoom(leaver);
+            leaver.ExitFromRoom(true);
+            Assert.True(Until(() => gone.m_yellowCardToRemove > 0 && list.GetObjState() == (int)SCN_GLOBAL_STATE.ST_SCENE_LIVE), "room gone");
+            TouchRoom(list, gone);
+            Assert.True(Until(() => any.SentTo(me.UID, CMD.BRC__C_B__JoinRoom) == 1 && me.GetResult() == ANY_NET_RESULT.FAIL && list.GetObjState() == (int)SCN_GLOBAL_STATE.ST_SCENE_LIVE), "join refused");
+            Assert.True(me.IsInRoomList());
+            Assert.Equal(TUX_MENU_PRESET.MULTI_ROOMLIST, tux.PRESET);
+
+            // the other's room: the screen joins it and the chat room comes in with both players
+            AnyRoomUnit room = OpenRoom(other);
+            TouchRoom(list, room);
+            Assert.True(Until(() => tux.PRESET == TUX_MENU_PRESET.MULTI_CHAT_ROOM && chatRoom.GetObjState() == 2 /* live */ && AnyUserList_InArena.I.COUNT_LIVE == 2), "in the chat room");
+            Assert.Equal(room.m_RID, me.RID);
+
+            // the other's chat shows at its seat; text typed on the keyboard is sent
+            other.BroadCast_Chat("hello from the host");
+            Assert.True(Until(() => chatRoom.player_Chat[0].m_text == "hello from the host"), "chat shown");
+            string heard = null;
+            other.SetChatEvent((uid, text) => heard = uid + ": " + text);
+            chatRoom.ButtonEvent_ChatText(chatRoom.button_ChatText, TOUCH_STATE.UP, null);
+            Loop.TypeText(Loop.Frame + 1, "hello from the guest");
+            Loop.Run(3);
+            chatRoom.ButtonEvent_ChatSend(chatRoom.button_ChatSend, TOUCH_STATE.UP, null);
+            Assert.True(Until(() => heard == me.UID + ": hello from the guest" && chatRoom.player_Chat[1].m_text == "hello from the guest"), "chat heard");
+
+            // ready (the button takes presses a second after the screen last changed); the host's ready starts the game on the room's song
+            Loop.Run(90);
+            chatRoom.button_Ready.On();
+            chatRoom.ButtonEvent_Ready(chatRoom.button_Ready, TOUCH_STATE.UP, null);
+            Assert.True(Until(() => AnyUserList_InArena.I.GetUser_WithUID(me.UID).bReady), "ready");
+            other.Sync_ReadyInLobby(true);
+            Assert.True(Until(() => Loop.LoadedScene == "scnGameBase"), Loop.LoadedScene);
+            Assert.Equal(GAME_MODE.ONLINE_PLAY, rsqGameData.I.GetGameMode());
+            Assert.Equal("E001", rsqGameData.I.GetMusicID());
+
+            // the game scene plays the song once its chart and scene objects are there (job 5); without them it stops (for want of
+            // the song's chart it goes back to the menu). Its two steps are taken here: the start call, and when the song is cleared
+            // the online result scene, where the result screen ends the game and shows the other's score
+            Until(() => Loop.LoadedScene != "scnGameBase", 300);
+            me.Sync_ReadyInGame();
+            other.Sync_ReadyInGame();
+            Assert.True(Until(() => any.SentTo(me.UID, CMD.BRC__D_C__StartGame) > 0 && any.SentTo(other.UID, CMD.BRC__D_C__StartGame) > 0), "game started");
+            midetorApplication.I.ChangeAppState(null, "scnTUX_TestUI_7_OnlineResult");
+            Assert.True(Until(() => Loop.LoadedScene == "scnTUX_TestUI_7_OnlineResult"));
+            rsqTUX_Proc_OnlineResult result = Screen<rsqTUX_Proc_OnlineResult>("TUX_OnlineResult", TUX_MAIN_COMPONENT.CENTER_ONLINE_RESULT);
+            Assert.True(Until(() => any.SentTo(me.UID, CMD.BRC__D_C__GameAllPlayerEnd) > 0), "the result screen ends the game");
+            other.Sync_ReadyInGameEnd(12345, PLAY_RANK.A, 9000);
+            Assert.True(Until(() => result.playerScore[0].m_text == "12345"), result.playerScore[0].m_text);
         }
-        finally
-        {
-            foreach (AnyClient client in new[] { first, second })
-            {
-                client.gameObject.SendMessage("OnApplicationQuit");
-                UnityEngine.Object.Destroy(client.gameObject);
-            }
-        }
+        finally { Loop.End(); }	// the clients hang up before the stand-in stops
     }
 }

@@ -6,8 +6,7 @@ public class NetTestTests
 {
     static scnNetTest_Master Open(AnyServer server, string id, string nick)
     {
-        rsqMain.brouterTCP = server.BrouterPort_TCP;
-        rsqMain.brouterUDP = server.BrouterPort_UDP;
+        Phone.Brouter(server);
         rsqMain.Setup();
         Loop.LoadScene("scnNetTest");
         Loop.Run(2);
@@ -27,6 +26,7 @@ public class NetTestTests
         Assert.True(Phone.Wait(() => screen.m_curState == 6), screen.debugText.text);	// in the room made on the dedicated server
         Assert.True(midetorApplication.I.CLIENT.RID > 0);
 
+        Loop.End();	// the player hangs up, then the stand-in stops
         server.Dispose();
         screen = Open(server, "bob", "Bob");
         Assert.True(Phone.Wait(() => screen.debugText.text.Contains("Connect Fail To AnyBrouter")), screen.debugText.text);

@@ -15,6 +15,13 @@ static class Phone
         return midetorApplication.I.NATIVE;
     }
 
+    // the start's multiplayer setting: AnyClient reaches the stand-in's brouter
+    public static void Brouter(AnyServer any)
+    {
+        rsqMain.brouterTCP = any.BrouterPort_TCP;
+        rsqMain.brouterUDP = any.BrouterPort_UDP;
+    }
+
     // signs in on the device (a guest) and logs in to the game server, as the boot does
     public static void SignIn(midetorNativeProcessManager native)
     {
