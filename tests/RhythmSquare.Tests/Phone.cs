@@ -17,6 +17,13 @@ static class Phone
         return midetorApplication.I.NATIVE;
     }
 
+    // the start's multiplayer setting: AnyClient reaches the stand-in's brouter
+    public static void Brouter(AnyServer any)
+    {
+        rsqMain.brouterTCP = any.BrouterPort_TCP;
+        rsqMain.brouterUDP = any.BrouterPort_UDP;
+    }
+
     // signs in on the device (a member unless SignIn.Guest is set) as scnSplash does, then runs the boot's first load: saved files and songs, login to the game server, song list, points
     public static void SignIn(midetorNativeProcessManager native)
     {
