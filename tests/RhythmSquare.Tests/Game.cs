@@ -16,9 +16,11 @@ static class Game
     {
         foreach (string entry in Directory.GetFileSystemEntries(DataFolder))
             if (Directory.Exists(entry)) Directory.Delete(entry, true); else System.IO.File.Delete(entry);
-        foreach (System.Type type in typeof(rsqMain).Assembly.GetTypes())      // each singleton anew (a scene object's registers as it wakes)
+        // each singleton anew (a scene object's registers as it wakes), but the application object, whose parts the start
+        // registers again: the old install's sockets may still call on it from their threads as they close
+        foreach (System.Type type in typeof(rsqMain).Assembly.GetTypes())
             foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                if (f.FieldType == type && !f.IsInitOnly && !f.IsLiteral && !type.ContainsGenericParameters)
+                if (f.FieldType == type && type != typeof(midetorApplication) && !f.IsInitOnly && !f.IsLiteral && !type.ContainsGenericParameters)
                     f.SetValue(null, typeof(Component).IsAssignableFrom(type) ? null : System.Activator.CreateInstance(type, true));
         Loop.Reset();
     }

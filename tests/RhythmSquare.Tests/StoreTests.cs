@@ -85,6 +85,7 @@ public class StoreTests
         Assert.Empty(user.owned);
 
         // with 500 it is bought: the server's notes fall to 200, the song is owned and saved so
+        Phone.Wait(() => false, 1);             // the screens' own point refreshes answered first
         user.point = 500;
         Done(native.UpdateUserPoint, native);
         TouchUp(scene.songPanel.button_BM_AllDiff);
