@@ -207,7 +207,7 @@ static class Menu
 	}
 
 	// a part of the screen under the name the scene gave it, with the engine parts it shows with
-	static T Part<T>(Component parent, string name) where T : Component
+	public static T Part<T>(Component parent, string name) where T : Component
 	{
 		GameObject obj = Blank(parent, name).gameObject;
 		if (typeof(rsqTUX_ObjectBase).IsAssignableFrom(typeof(T))) obj.AddComponent<Renderer>();
@@ -218,9 +218,17 @@ static class Menu
 		return part;
 	}
 
-	static T[] Parts<T>(Component parent, params string[] names) where T : Component
+	public static T[] Parts<T>(Component parent, params string[] names) where T : Component
 	{
 		return names.Select(name => Part<T>(parent, name)).ToArray();
+	}
+
+	// a number group's digits: its two end tags (each linked to its own transform) and the objects Num_0 to Num_9 of the digit it copies
+	public static void Digits(midetorTUX_NumberGroup number)
+	{
+		number.decimalTag = Parts<rsqTUX_Tag>(number, "Tag_Right", "Tag_Left");
+		foreach (rsqTUX_Tag tag in number.decimalTag) tag.m_transform = tag.transform;
+		Parts<midetorTUX_Graphic>(number.decimalGroup, Enumerable.Range(0, 10).Select(n => number.numObjPrefix + n).ToArray());
 	}
 
 	static Transform Blank(Component parent, string name)
@@ -231,7 +239,7 @@ static class Menu
 	}
 
 	// a TUX main group of the scene: its component type, its processor, its lists and the child tree the editor linked
-	static void Group(rsqTUX_ProcBase proc, TUX_MAIN_COMPONENT type)
+	public static void Group(rsqTUX_ProcBase proc, TUX_MAIN_COMPONENT type)
 	{
 		rsqTUX_MainGroup group = proc.gameObject.AddComponent<rsqTUX_MainGroup>();
 		group.TUX_ComponentType = type;
