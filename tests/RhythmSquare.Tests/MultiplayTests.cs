@@ -7,8 +7,9 @@ using UnityEngine;
 using Xunit;
 
 // job 13: online play through the screens against other phones (plain AnyClients) on the multiplayer stand-in: the room list
-// add-on joins a room and is refused one that is gone, the chat room processor chats and readies and the game scene is entered,
-// the online result processor shows the other's score. Only scene data is built here: the TUX screens and the colour table.
+// add-on joins a room and is refused one that is gone, the chat room processor chats and readies, the game scene starts with the
+// other, plays the song sending its score and goes to the online result, whose processor shows the other's score. Only scene data
+// is built here: the TUX screens, the colour table and the game scene's objects.
 public class MultiplayTests
 {
     // frames at a real pace (the packets travel through real sockets), bounded
@@ -133,15 +134,13 @@ public class MultiplayTests
             Assert.Equal(GAME_MODE.ONLINE_PLAY, rsqGameData.I.GetGameMode());
             Assert.Equal("E001", rsqGameData.I.GetMusicID());
 
-            // the game scene plays the song once its chart and scene objects are there (job 5); without them it stops (for want of
-            // the song's chart it goes back to the menu). Its two steps are taken here: the start call, and when the song is cleared
-            // the online result scene, where the result screen ends the game and shows the other's score
-            Until(() => Loop.LoadedScene != "scnGameBase", 300);
-            me.Sync_ReadyInGame();
+            // the game scene (its scene objects built) calls the start itself and the other's call starts the song; it sends its score
+            // as it plays, and at the song's end goes to the online result, where the result screen ends the game and shows the other's score
+            rsqGameTotalSystem game = GameScene.Build();
             other.Sync_ReadyInGame();
-            Assert.True(Until(() => any.SentTo(me.UID, CMD.BRC__D_C__StartGame) > 0 && any.SentTo(other.UID, CMD.BRC__D_C__StartGame) > 0), "game started");
-            midetorApplication.I.ChangeAppState(null, "scnTUX_TestUI_7_OnlineResult");
-            Assert.True(Until(() => Loop.LoadedScene == "scnTUX_TestUI_7_OnlineResult"));
+            Assert.True(Until(() => game.IsGamePlaying()), "game started");
+            Assert.True(Until(() => Loop.LoadedScene == "scnTUX_TestUI_7_OnlineResult", 2000), Loop.LoadedScene);
+            Assert.True(any.SentTo(other.UID, CMD.BRC__D_C__GamePlayerScoreUpdate) > 0, "score relayed");
             rsqTUX_Proc_OnlineResult result = Screen<rsqTUX_Proc_OnlineResult>("TUX_OnlineResult", TUX_MAIN_COMPONENT.CENTER_ONLINE_RESULT);
             Assert.True(Until(() => any.SentTo(me.UID, CMD.BRC__D_C__GameAllPlayerEnd) > 0), "the result screen ends the game");
             other.Sync_ReadyInGameEnd(12345, PLAY_RANK.A, 9000);
