@@ -53,6 +53,12 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Behaviours()) Call(b, "OnApplicationQuit", null);
         }
 
+        /// <summary>The phone sends the player to the background (true) or brings it back (false): every live behaviour gets OnApplicationPause.</summary>
+        public static void Pause(bool pause)
+        {
+            foreach (MonoBehaviour b in Behaviours()) Call(b, "OnApplicationPause", pause);
+        }
+
         /// <summary>A tap (touch and mouse press) at screen point x,y on the given frame, released the frame after.</summary>
         public static void Tap(int frame, float x, float y)
         {

@@ -2,7 +2,8 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// job 1: the start's own setup boots through splash, logo and opening to the main menu on the stand-ins
+// job 1: the start's own setup boots through splash, logo and opening to the main menu on the stand-ins; sent to the
+// background, a boot scene waits in scnWait and comes back
 public class BootTests
 {
     [Fact]
@@ -38,5 +39,21 @@ public class BootTests
 
         Assert.True(Phone.Wait(() => Loop.QuitRequested, 30));
         Assert.Equal("scnSplash", Loop.LoadedScene);
+    }
+
+    [Fact]
+    public void SentToTheBackgroundTheStartSceneWaitsInScnWaitAndComesBack()
+    {
+        using GameServer server = GameServer.Start();
+        Phone.Start(server);
+        Loop.LoadScene(rsqDefine.LEVEL__START);     // as the editor plays the open scene: nothing on the boot path loads it
+        Loop.Run(10);
+
+        Loop.Pause(true);
+        Loop.Run(10);
+        Assert.Equal(rsqDefine.LEVEL__WAIT, Loop.LoadedScene);
+        Loop.Pause(false);
+        Loop.Run(1);
+        Assert.Equal(rsqDefine.LEVEL__START, Loop.LoadedScene);
     }
 }

@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 
 // job 5: in scnGameBase taps on time are judged and scored, a late tap is judged slow; no taps miss every note down to the
-// game over; the pause button holds the play and the pause panel's Resume goes on
+// game over; the pause button (or the phone sending the game to the background) holds the play and the pause panel's
+// Resume goes on
 public class PlayTests
 {
     public static readonly int[] Keys = { 0, 1, 3, 5, 2, 6, 4, 7 };    // the squares of E001 NORMAL's notes, one a second from 2 s
@@ -43,7 +44,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void ThePauseButtonHoldsThePlayAndResumeGoesOn()
+    public void ThePauseButtonOrTheBackgroundHoldsThePlayAndResumeGoesOn()
     {
         using GameServer server = GameServer.Start();
         Phone.SignIn(Phone.Start(server));
@@ -65,6 +66,9 @@ public class PlayTests
         Loop.Run(60);
         Assert.True(game.SYS_GAME.GetCurrentTime() > held + 0.9f);
         Assert.Equal(1, Hits(HIT_RESULT.EXCELLENT));
+
+        Loop.Pause(true);                                       // the phone sends the game to the background: held the same way
+        Assert.True(Loop.RunUntil(() => game.IsGameHold(), 10));
     }
 
     // a button of the scene (its touch area, its place); made after the scene system, which takes in the touches the buttons read
