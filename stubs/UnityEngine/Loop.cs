@@ -105,7 +105,7 @@ namespace UnityEngine
                 object r = Call(b, "Start", null);
                 if (r is IEnumerator routine) b.StartCoroutine(routine);
             }
-            foreach (MonoBehaviour b in live) if (Runs(b) && b.m_started) Call(b, "Update", null);
+            foreach (MonoBehaviour b in live.Where(b => Runs(b) && b.m_started).ToList()) if (Runs(b)) Call(b, "Update", null);	// one enabled during the pass waits for the next frame
             foreach (MonoBehaviour b in live)
             {
                 if (b.m_destroyed || !b.gameObject.activeInHierarchy) continue;

@@ -53,10 +53,14 @@ public class MainMenuTests
 		Assert.True(Loop.RunUntil(() => scene.loading.GetObjState() == 2, 300));	// the popup ready to play
 		Menu.Tap(Menu.DifficultyX(2), 200);				// HARD: locked below its level
 		Assert.Equal("7 레벨부터 플레이 가능합니다.", scene.loading.LockInfoText.m_text);
+		Menu.Tap(900, 40);								// home, then another song: its panel opens too
+		Assert.Equal(TUX_MENU_PRESET.SONG_LIST, midetorApplication.I.TUX.PRESET);
+		Menu.Tap(Menu.SongX(1), 480);
+		Assert.True(Loop.RunUntil(() => scene.loading.GetObjState() == 5, 300));	// locked: HARD is still chosen
 		Menu.Tap(Menu.DifficultyX(0), 200);
 		Menu.Tap(480, 100, 1);							// play
 		Assert.True(Phone.Wait(() => Loop.LoadedScene == rsqDefine.LEVEL__MAIN_GAME));
-		Assert.Equal("E001", rsqGameData.I.GetMusicID());
+		Assert.Equal("E002", rsqGameData.I.GetMusicID());
 		Assert.Equal(BMS_DIFFICULTY.EASY, rsqGameData.I.GetCurrentBMSDifficulty());
 	}
 
