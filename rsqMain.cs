@@ -101,6 +101,7 @@ public static class rsqMain
 		Loop.End();
 		foreach (GUIText shown in UnityEngine.Object.FindObjectsOfType(typeof(GUIText)))	// what the screen's texts show at the end
 			if (shown.enabled && shown.text != "") Console.WriteLine("text " + shown.text.TrimEnd('\n').Replace("\n", "\ntext "));
+		foreach (string label in Loop.Labels) Console.WriteLine("text " + label);	// and what the last frame's GUI labels showed
 		return 0;
 	}
 }

@@ -32,6 +32,8 @@ namespace UnityEngine
         public static int Frame { get; private set; }
         public static bool QuitRequested { get; internal set; }
         public static string LoadedScene { get; private set; } = "";
+        /// <summary>The texts the last frame's OnGUI drew with labels, in draw order.</summary>
+        public static List<string> Labels { get; private set; } = new List<string>();
         /// <summary>Called with each scene name as it is loaded.</summary>
         public static Action<string> SceneLoaded = name => Console.WriteLine("scene " + name);
 
@@ -43,7 +45,7 @@ namespace UnityEngine
             m_objects.Clear(); m_awoken.Clear(); m_nested.Clear(); m_delayedDestroy.Clear(); m_taps.Clear(); m_presses.Clear(); m_typed.Clear();
             Scenes.Clear();
             m_pendingScene = null; m_pendingOperation = null; m_suspended = null;
-            Frame = 0; QuitRequested = false; LoadedScene = ""; TouchScreenKeyboard.s_open = null;
+            Frame = 0; QuitRequested = false; LoadedScene = ""; Labels = new List<string>(); TouchScreenKeyboard.s_open = null;
             Time.Reset(); Input.Reset();
         }
 
@@ -123,6 +125,7 @@ namespace UnityEngine
             s_pressed = m_presses.TryGetValue(Frame, out List<string> pressed) ? pressed : new List<string>();
             s_typed = new Queue<string>(m_typed.TryGetValue(Frame, out string[] typed) ? typed : new string[0]);
             TouchScreenKeyboard.Type(s_typed);
+            Labels = new List<string>();
             foreach (MonoBehaviour b in live) if (Runs(b) && b.m_started) Call(b, "OnGUI", null);
             foreach (KeyValuePair<float, Object> d in m_delayedDestroy.Where(d => d.Key <= Time.time).ToList())
             {

@@ -278,7 +278,7 @@ namespace UnityEngine
         public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options) { return scrollPosition; }
         public static void EndScrollView() { }
         public static void Space(float pixels) { }
-        public static void Label(string text, params GUILayoutOption[] options) { }
+        public static void Label(string text, params GUILayoutOption[] options) { Loop.Labels.Add(text); }
         // pressed and typed by the start or a test through Loop.Press and Loop.Type
         public static bool Button(string text, params GUILayoutOption[] options) { return Loop.s_pressed.Remove(text); }
         public static string TextField(string text, params GUILayoutOption[] options) { return Loop.s_typed.Count > 0 ? Loop.s_typed.Dequeue() : text; }

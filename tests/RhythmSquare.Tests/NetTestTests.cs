@@ -26,6 +26,7 @@ public class NetTestTests
         Loop.Press(Loop.Frame, "Create Room");
         Assert.True(Phone.Wait(() => screen.m_curState == 6), screen.debugText.text);	// in the room made on the dedicated server
         Assert.True(midetorApplication.I.CLIENT.RID > 0);
+        Assert.True(Phone.Wait(() => Loop.Labels.Contains("<Alice의 방> : none(EASY)")), string.Join("\n", Loop.Labels));	// the room's line on the screen
 
         Loop.End();	// the player hangs up, then the stand-in stops
         server.Dispose();
