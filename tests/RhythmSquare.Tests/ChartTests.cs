@@ -45,6 +45,23 @@ public class ChartTests
         Assert.Equal(atEvent, nl.GetCurrentFlow__Color());
     }
 
+    // the background asks for the flow from the song's start, at the first event's own time; later times still follow the events
+    [Fact]
+    public void FlowAskedAtTheFirstEventsTimeStillFollowsTheLaterEvents()
+    {
+        Game.Fresh();
+        rsqBMSReader br = new rsqBMSReader();
+        rsqNoteList nl = new rsqNoteList();
+        br.Load(new TextAsset(Chart));
+        nl.Parse(br);
+        (float, Vector3) flow = (nl.GetCurrentFlow__Data(1.5f), nl.GetCurrentFlow__Axis(1.5f));
+
+        nl.InitNoteIndex();
+        nl.GetCurrentFlow__Data(0f);
+        nl.GetCurrentFlow__Axis(0f);
+        Assert.Equal(flow, (nl.GetCurrentFlow__Data(1.5f), nl.GetCurrentFlow__Axis(1.5f)));
+    }
+
     [Fact]
     public void MissingChartGivesTheReadersError()
     {

@@ -564,6 +564,7 @@ public class rsqNoteList
 			}
 			else
 			{
+				if (m_iFlow_PrevChecked == 0) { return m_lFlow[0].FLOW_DELTA; }
 				m_iFlow_PrevChecked--;
 				return GetCurrentFlow__Data(tPlay);
 			}
@@ -664,6 +665,7 @@ public class rsqNoteList
 			}
 			else
 			{
+				if (m_iFlowAxis_PrevChecked == 0) { return m_lFlowAxis[0].AXIS; }
 				m_iFlowAxis_PrevChecked--;
 				return GetCurrentFlow__Axis(tPlay);
 			}
