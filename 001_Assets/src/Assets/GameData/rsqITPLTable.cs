@@ -60,7 +60,7 @@ public class rsqITPLTable
         int nextIdx = -1;
         for(int i=0; i<m_lITPL.Count; i++)
         {
-            if(orgCursor > m_lITPL[i].m_orgItplCursor)
+            if(orgCursor < m_lITPL[i].m_orgItplCursor)
             {
                 nextIdx = i;
                 prevIdx = i-1;
@@ -81,7 +81,8 @@ public class rsqITPLTable
         }
 
         // found
-        return rsqFunc.Interpolation(m_lITPL[prevIdx].m_newItplCursor, m_lITPL[nextIdx].m_newItplCursor, orgCursor, 1.0f);
+        float ratio = (orgCursor - m_lITPL[prevIdx].m_orgItplCursor) / (m_lITPL[nextIdx].m_orgItplCursor - m_lITPL[prevIdx].m_orgItplCursor);
+        return rsqFunc.Interpolation(m_lITPL[prevIdx].m_newItplCursor, m_lITPL[nextIdx].m_newItplCursor, ratio, 1.0f);
     }
 
     /* 선형 보간법(ITPL) 테이블 초기화 */
