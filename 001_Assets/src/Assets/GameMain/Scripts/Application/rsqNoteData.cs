@@ -123,8 +123,8 @@ public class rsqNoteData {
 		m_iKeyTone = note.GetKeyTone();
 		m_subData = note.GetSubData();
 		m_value = note.GetEventValue();
-		m_subData = -1;
-		m_flipDirection = -1;
+		m_flipDirection = note.GetFlipDirection();
+		SetLongNoteEnd(note.GetBar_End(), note.GetSubBarIndex_End(), note.GetNumSubBar_End());
 
 		m_iColorGroup = note.GetColorGroup();
 		m_noteEventType = note.GetNoteEventType();
