@@ -135,6 +135,10 @@ public class midetorTUX_NumberGroup : midetorTUX_GroupBase
 					
 					break;
 					
+				case NUM_PRINT_TYPE.ALL_CIPHER_PRINT:
+					m_nPrintedChiper = m_nCipher;
+					break;
+					
 				case NUM_PRINT_TYPE.ALSO_0_PRINT:
 					if(number == 0)
 					{
@@ -195,6 +199,16 @@ public class midetorTUX_NumberGroup : midetorTUX_GroupBase
 						}
 						break;
 					}
+				}
+			}
+			else
+			{
+				Vector3 pos = decimalTag[0].m_transform.position;
+				
+				for(int i = 0 ; i < m_nPrintedChiper ; i++)
+				{
+					m_decimalPos[i] = pos;
+					pos.x += m_distanceCipher;
 				}
 			}
 			
