@@ -58,7 +58,7 @@ public class midetorTUX_Text : midetorTUX_ObjectBase
 					
 					lineCount++;
 					
-					if(lineCount >= maxTextLine)
+					if(maxTextLine >= 0 && lineCount >= maxTextLine)
 						break;
 				}
 			}
