@@ -109,6 +109,12 @@ public class rsqFileProfileImageUnit
             {
                 m_func_GetProfileImage(null, m_iProfile, m_loadKey);
             }
+
+            // 적재하지 못했으면 다음 요청 때 다시 로드를 시도하도록 키를 비운다.
+            if (m_imgProfile == null)
+            {
+                m_loadKey = null;
+            }
         }
         catch (Exception)
         {
@@ -127,6 +133,11 @@ public class rsqFileProfileImageUnit
             {
                 m_func_GetProfileImage(m_imgProfile, m_iProfile, m_loadKey);
             }
+
+            if (m_imgProfile == null)
+            {
+                m_loadKey = null;
+            }
         }
         catch (Exception)
         {
@@ -136,6 +147,7 @@ public class rsqFileProfileImageUnit
             {
                 m_func_GetProfileImage(null, m_iProfile, m_loadKey);
             }
+            m_loadKey = null;
         }
     }
 }
