@@ -16,7 +16,7 @@ public class rsqFileSaveUnit_PlayRecord
         m_year = DateTime.Now.Year;
         m_month = DateTime.Now.Month;
         m_day = DateTime.Now.Day;
-        m_key = m_year * 200 + m_month * 40 + m_day;
+        m_key = m_year * 1000 + m_month * 40 + m_day;
 
         m_avgComboRate = 0.0f;
         m_nRecord = 0;
@@ -27,7 +27,7 @@ public class rsqFileSaveUnit_PlayRecord
         m_year = Year;
         m_month = Month;
         m_day = Day;
-        m_key = m_year * 200 + m_month * 40 + m_day;
+        m_key = m_year * 1000 + m_month * 40 + m_day;
 
         m_avgComboRate = AvgComboRate;
         m_nRecord = NumRecord;
@@ -45,6 +45,6 @@ public class rsqFileSaveUnit_PlayRecord
 
     public static int GetKeyValue()
     {
-        return (DateTime.Now.Year * 200 + DateTime.Now.Month * 40 + DateTime.Now.Day);
+        return (DateTime.Now.Year * 1000 + DateTime.Now.Month * 40 + DateTime.Now.Day);
     }
 }
