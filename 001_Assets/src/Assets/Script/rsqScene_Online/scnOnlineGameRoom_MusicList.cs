@@ -644,12 +644,13 @@ public class scnOnlineGameRoom_MusicList : rsqSlidable
     {
         if (bForce || diff != rsqFileSaveData.I.GetLastPlayedDifficulty())
         {
-            if (diff != rsqFileSaveData.I.GetLastPlayedDifficulty())
+            bool bChanged = diff != rsqFileSaveData.I.GetLastPlayedDifficulty();
+            m_nextDiff = diff;
+            rsqFileSaveData.I.SetPlayingDifficulty(diff);
+            if (bChanged)
             {
                 DirectMusicLoad();
             }
-            m_nextDiff = diff;
-            rsqFileSaveData.I.SetPlayingDifficulty(diff);
             int index = (int)diff;
 
             for (int i = 0; i < m_tITP_DiffBtn_Cur.Length; ++i)
