@@ -191,7 +191,7 @@ public class rsq2DTextureAnimationController : rsqUnity{
 		if( m_transform == null ){
 			m_transform = transform;
 		}
-		transform.Translate( pos - transform.position );
+		transform.Translate( pos - transform.position, Space.World );
 	}
 
 	public void SetAngle( float angle, Vector3 axis ){

@@ -77,7 +77,7 @@ public class rsqTUX_ObjectBase : MonoBehaviour{
 
 
 	public void SetPos( Vector3 pos ){
-		m_transform.Translate( pos - transform.position );
+		m_transform.Translate( pos - transform.position, Space.World );
 	}
 
 
