@@ -69,6 +69,7 @@ public class scnMusicUnitButton : midetorUnity {
 	private float m_tStarAni;
 	
 	private int m_level;
+	private int m_curDifficulty = 1;
 	private int m_price;
 	
 	private int m_exp = 0;
@@ -96,8 +97,8 @@ public class scnMusicUnitButton : midetorUnity {
 			onTitle.SetText(m_pMusicUnit.m_title);
 			onSinger.SetText(m_pMusicUnit.m_singer);
 			
-			onHighScore.SetText("HIGH SCORE " + m_pMusicUnit.m_maxScore[1]);
-			onHighCombo.SetText("COMBO " + m_pMusicUnit.m_maxCombo[1]);
+			onHighScore.SetText("HIGH SCORE " + m_pMusicUnit.m_maxScore[m_curDifficulty]);
+			onHighCombo.SetText("COMBO " + m_pMusicUnit.m_maxCombo[m_curDifficulty]);
 
 			offTitle.SetText(m_pMusicUnit.m_title);
 			offSinger.SetText(m_pMusicUnit.m_singer);
@@ -210,6 +211,7 @@ public class scnMusicUnitButton : midetorUnity {
 		m_pMusicUnit = pMusicUnit;
 		
 		m_level = m_pMusicUnit.m_difficulty[(int)curDifficulty];
+		m_curDifficulty = (int)curDifficulty;
 		
 		m_bDown = bDown;
 		if(m_pMusicUnit.m_bEmbed == true)
