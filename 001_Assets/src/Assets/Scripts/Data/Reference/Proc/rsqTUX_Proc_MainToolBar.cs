@@ -670,10 +670,14 @@ public class rsqTUX_Proc_MainToolBar : rsqTUX_ProcBase
 		}
 
 		{
-			button_MenuToggle.Off();
-			button_MenuToggle.InitTouchState();
-			button_MenuToggle.UnlockUI();
-			button_MenuToggleGroup.StartSoftAni( tagPos_Menu_Live, new Color(1f, 1f, 1f, 1f), 0.2f );
+			if( m_stBottom == TUX_BOTTOM_STATUS.BACK_MENU ||
+				m_stBottom == TUX_BOTTOM_STATUS.MENU_ONLY )
+			{
+				button_MenuToggle.Off();
+				button_MenuToggle.InitTouchState();
+				button_MenuToggle.UnlockUI();
+				button_MenuToggleGroup.StartSoftAni( tagPos_Menu_Live, new Color(1f, 1f, 1f, 1f), 0.2f );
+			}
 		}
 
 		menuGroup_BG.UnlockUI();
