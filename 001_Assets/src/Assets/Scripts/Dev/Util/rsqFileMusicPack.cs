@@ -861,7 +861,13 @@ public class rsqFileMusicPack {
 	public int GetNumOwnedMusic() {
 		int num = 0;
 		
+		string UserID = "ALL";
+		if ( rsqFileSaveData.I.IS_AUTH_USER )
+			UserID = rsqFileSaveData.I.USER_ID;
+		
 		foreach ( rsqFileMusicUnit music in m_lMusic ) {
+			if ( music.m_ownUserID != UserID )
+				continue;
 			if ( music.m_bEmbed == true )	//기본 수록곡인 경우에는 물어보지도 마라.
 				num++;
 			else if ( music.m_purchaseWay[0] == SONG_PURCHASE_WAY.PURCHASED
@@ -935,6 +941,8 @@ public class rsqFileMusicPack {
 
 		string MID = rsqGameData.I.GetMusicID();		
 		rsqFileMusicUnit musicUnit = GetMusicUnit(MID);
+		if ( musicUnit == null )
+			return;
 
 		rsqFileMusicUnit t = m_lMusic.Find(delegate(rsqFileMusicUnit orgUnit) {
 			return ((orgUnit.GetMID() == musicUnit.GetMID()) && (orgUnit.GetOwnUserID() == UserID)); 
