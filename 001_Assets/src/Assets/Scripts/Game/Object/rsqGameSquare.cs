@@ -924,8 +924,8 @@ public class rsqGameSquare : rsqUnity
 
 		switch (flipDirection)
 		{
-			case 3:		return Mathf.Abs(m_flipDragLength_AA.w + (Mathf.Abs(((m_flipDragLength_AA.w - m_flipDragLength_AA_Prev.w) / dt) * m_dragAccParam))) / rsqDefine.CONVERT_TO_BASE_SCREEN__HEIGHT;
-			case 4:		return Mathf.Abs(m_flipDragLength_AA.x + (Mathf.Abs(((m_flipDragLength_AA.x - m_flipDragLength_AA_Prev.x) / dt) * m_dragAccParam))) / rsqDefine.CONVERT_TO_BASE_SCREEN__HEIGHT;
+			case 3:		return Mathf.Abs(m_flipDragLength_AA.w - (Mathf.Abs(((m_flipDragLength_AA.w - m_flipDragLength_AA_Prev.w) / dt) * m_dragAccParam))) / rsqDefine.CONVERT_TO_BASE_SCREEN__HEIGHT;
+			case 4:		return Mathf.Abs(m_flipDragLength_AA.x - (Mathf.Abs(((m_flipDragLength_AA.x - m_flipDragLength_AA_Prev.x) / dt) * m_dragAccParam))) / rsqDefine.CONVERT_TO_BASE_SCREEN__HEIGHT;
 			case 2:		return Mathf.Abs(m_flipDragLength_AA.z + (Mathf.Abs(((m_flipDragLength_AA.z - m_flipDragLength_AA_Prev.z) / dt) * m_dragAccParam))) / rsqDefine.CONVERT_TO_BASE_SCREEN__HEIGHT;
 			case 1:		return Mathf.Abs(m_flipDragLength_AA.y + (Mathf.Abs(((m_flipDragLength_AA.y - m_flipDragLength_AA_Prev.y) / dt) * m_dragAccParam))) / rsqDefine.CONVERT_TO_BASE_SCREEN__HEIGHT;
 			default:	return 0.0f;
