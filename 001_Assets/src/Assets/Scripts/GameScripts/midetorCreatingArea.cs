@@ -49,6 +49,7 @@ public class midetorCreatingArea : midetorUnity
             m_itpCurVel += m_itpAddedAcc * Time.deltaTime;
             m_itpCur += (m_itpCurVel * Time.deltaTime);
             m_itpCur = midetorFunc.GetRangedValue(m_itpCur, 0.0f, 1.0f);
+            m_itpAddedAcc = Mathf.MoveTowards(m_itpAddedAcc, 0.0f, unitPoweredAccel * Time.deltaTime);
         }
         else  //When There Is No Force
         {
