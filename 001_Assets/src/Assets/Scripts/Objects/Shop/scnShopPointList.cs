@@ -70,6 +70,8 @@ public class scnShopPointList : midetorSlidable {
 		
 		if( midetorFilePointPack.I.GetNumPoint() == 0 ){
 			LockSlide();
+			SetNumItems( m_lBtn.Count );
+			return;
 		}
 			
 		//포인트 개수가 5개 미만일 때.
