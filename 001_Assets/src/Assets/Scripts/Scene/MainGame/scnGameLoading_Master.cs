@@ -244,6 +244,11 @@ public class scnGameLoading_Master : midetorUnity
 							ChangeObjState((int)STATE.ST_LIVE_LOAD_SKIN);
 							loadingPercent.text = "Parsing Note Complete";
 						}
+						else
+						{
+							m_errorType = ERROR_TYPE.LOAD_FAIL__MUSIC;
+							ChangeObjState((int)STATE.ST_P_ERROR);
+						}
 					}
 					else
 					{
@@ -261,6 +266,11 @@ public class scnGameLoading_Master : midetorUnity
 							// Change State - Load Resource
 							ChangeObjState((int)STATE.ST_LIVE_LOAD_SKIN);
 							loadingPercent.text = "Parsing Note Complete";
+						}
+						else
+						{
+							m_errorType = ERROR_TYPE.LOAD_FAIL__MUSIC;
+							ChangeObjState((int)STATE.ST_P_ERROR);
 						}
 					}
 				}
@@ -325,7 +335,7 @@ public class scnGameLoading_Master : midetorUnity
 		else
 		{
 			// Extra Skin (Waiting for Network)
-			if ( midetorGameData.I.GetWWW_Skin() != null )
+			if ( midetorGameData.I.GetWWW_Skin() != null && midetorGameData.I.GetWWW_Skin().isDone )
 			{
 				if ( midetorGameData.I.GetWWW_Skin().error == null )
 				{
