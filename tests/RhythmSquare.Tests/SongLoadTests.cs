@@ -5,7 +5,8 @@ using UnityEngine;
 using Xunit;
 
 // job 4: a song chosen from the song data goes through scnGameLoading to scnGameBase, whose note loader puts its chart's notes in the
-// note list: E001 built in, and M900 bought and downloaded from the web server stand-in; a pack the server lacks takes the download-failure route
+// note list: E001 built in, and M900 bought and downloaded from the web server stand-in; a pack the server lacks, or one without
+// its chart, takes the load-failure route
 public class SongLoadTests
 {
     static GameServer Server()
@@ -14,9 +15,11 @@ public class SongLoadTests
         Directory.CreateDirectory(pack);
         File.WriteAllText(Path.Combine(pack, "M900_rNORMAL"), "#BPM 120\n#00113:20101\n#00201:20A\n");
         File.WriteAllText(Path.Combine(pack, "M900_rMP3.mp3"), "");
+        Directory.CreateDirectory(Path.Combine(packs, "M902"));
+        File.WriteAllText(Path.Combine(packs, "M902", "M902_rMP3.mp3"), "");
         GameServer server = GameServer.Start();
         server.Packs = packs;
-        foreach (string mid in new[] { "M900", "M901" })
+        foreach (string mid in new[] { "M900", "M901", "M902" })
             server.Catalogue.usersonglist.Add(new rsqSubPacket_recv_DOWN_MUSICLIST_Unit { mid = mid, mode2_mdid = mid + "L2", song_name = mid, singer = "Tester", file_name = mid, full_price = 300 });
         return server;
     }
@@ -59,5 +62,18 @@ public class SongLoadTests
 
         Assert.True(Phone.Wait(() => Loop.LoadedScene == rsqDefine.LEVEL__SELECT_MUSIC), Loop.LoadedScene);
         Assert.False(File.Exists(Game.File("M901.unity3d")));
+    }
+
+    [Fact]
+    public void APackWithoutItsChartTakesTheLoadFailureRoute()
+    {
+        using GameServer server = Server();
+        Phone.SignIn(Phone.Start(server));
+
+        GameScene.Choose("M902", BMS_DIFFICULTY.NORMAL);
+        Loop.LoadScene(rsqDefine.LEVEL__GAME_LOADING);
+
+        Assert.True(Phone.Wait(() => Loop.LoadedScene == rsqDefine.LEVEL__SELECT_MUSIC), Loop.LoadedScene);
+        Assert.True(File.Exists(Game.File("M902.unity3d")));
     }
 }

@@ -421,6 +421,11 @@ public class scnGameLoading_Master_Renew : midetorUnity
 							ChangeObjState((int)STATE.ST_LOAD_SKIN);
 							textLoadingStatus.SetText(midetorStringTable.I.GetText("플레이로딩_게임화면준비"));
 						}
+						else
+						{
+							m_errorType = ERROR_TYPE.LOAD_FAIL__MUSIC;
+							ChangeObjState((int)STATE.ST_ERROR);
+						}
 					}
 					else
 					{
@@ -438,6 +443,11 @@ public class scnGameLoading_Master_Renew : midetorUnity
 							// Change State - Load Resource
 							ChangeObjState((int)STATE.ST_LOAD_SKIN);
 							textLoadingStatus.SetText(midetorStringTable.I.GetText("플레이로딩_게임화면준비"));
+						}
+						else
+						{
+							m_errorType = ERROR_TYPE.LOAD_FAIL__MUSIC;
+							ChangeObjState((int)STATE.ST_ERROR);
 						}
 					}
 				}
@@ -488,7 +498,7 @@ public class scnGameLoading_Master_Renew : midetorUnity
 		else
 		{
 			// Extra Skin (Waiting for Network)
-			if ( midetorGameData.I.GetWWW_Skin() != null )
+			if ( midetorGameData.I.GetWWW_Skin() != null && midetorGameData.I.GetWWW_Skin().isDone )
 			{
 				if ( midetorGameData.I.GetWWW_Skin().error == null )
 				{
