@@ -67,11 +67,11 @@ public class rsqInput
             ++m_i;
         }
 
-        if (Input.touchCount == 1)
+        if (Input.touchCount == 1 && IsOnlyFirstSlotTracked())
         {
             m_lTouchData_Android[0].ForceAdpateTouch(Input.touches[0], 0);
         }
-        else if (Input.touchCount > 1)
+        else if (Input.touchCount > 0)
         {
             m_t = 0;
             while (m_t < Input.touches.Length)
@@ -130,6 +130,16 @@ public class rsqInput
 
             ++m_i;
         }
+    }
+
+    private bool IsOnlyFirstSlotTracked()
+    {
+        for (int i = 1; i < 5; ++i)
+        {
+            if (m_lTouchData_Android[i].m_bContinuedTouch)
+                return false;
+        }
+        return true;
     }
 
     //: get the number of touching.
