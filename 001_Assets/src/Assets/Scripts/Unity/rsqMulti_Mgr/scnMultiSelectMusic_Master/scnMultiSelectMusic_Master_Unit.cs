@@ -65,6 +65,7 @@ public class scnMultiSelectMusicUnit : rsqUnity
 		if((button_Main.GetButtonTouchStatus() == BUTTON_TOUCH_STATUS.TOUCH_UP ||
 		  	button_Main.GetButtonTouchStatus() == BUTTON_TOUCH_STATUS.TOUCH_TWICE_UP))
 		{
+			m_bTouch = true;
 			button_Main.InitButtonTouchStatus();
 		}
 	}
