@@ -12,7 +12,7 @@ public class AnyCommonPacketConverter : AnyPacketConverter
     {
         m_pool_BasePacket = new Queue<AnyBasePacket>();
         m_lUsedPacket[0] = new List<AnyBasePacket>();
-        m_lUsedPacket[0] = new List<AnyBasePacket>();
+        m_lUsedPacket[1] = new List<AnyBasePacket>();
     }
 
 

@@ -168,7 +168,7 @@ public class AnyPacketConverter
 	// Packet 종류
 	////////////////////////
 	protected	const	int		SEND_USED		= 0 ;		//	보냈을때
-	protected	const	int		RECV_USED		= 0 ;		//	받았을때
+	protected	const	int		RECV_USED		= 1 ;		//	받았을때
 
 	////////////////////////
 	// Packet Pool
@@ -223,7 +223,7 @@ public class AnyPacketConverter
 	{
 		m_pool_BasePacket = new Queue<AnyBasePacket>() ;
 		m_lUsedPacket[0] = new List<AnyBasePacket>() ;
-		m_lUsedPacket[0] = new List<AnyBasePacket>() ;
+		m_lUsedPacket[1] = new List<AnyBasePacket>() ;
 		
 		for( int i=0; i<m_nPoolSize; i++ )
 		{
@@ -302,7 +302,7 @@ public class AnyPacketConverter
 		{
 			AnyBasePacket newPacket = null ;
 
-			switch( m_parse_cmd )
+			switch( cmd )
 			{
 				case 0 :	// 기본 패킷
 					newPacket = GetNewBasePacket( bRecv ) ;
@@ -335,7 +335,7 @@ public class AnyPacketConverter
 					}
 					else
 					{
-						m_lUsedPacket[RECV_USED].Add( newPacket );
+						m_lUsedPacket[SEND_USED].Add( newPacket );
 					}
 				}
 				else
@@ -360,14 +360,17 @@ public class AnyPacketConverter
 
 	protected virtual void ReturnUsedPacket( int packetType )
 	{
-		for( i=0; i<m_lUsedPacket[packetType].Count; i++ )
+		lock( m_pool_BasePacket )
 		{
-			m_pool_BasePacket.Enqueue( m_lUsedPacket[packetType][i] );
-		}
+			lock( m_lUsedPacket[packetType] )
+			{
+				for( int k=0; k<m_lUsedPacket[packetType].Count; k++ )
+				{
+					m_pool_BasePacket.Enqueue( m_lUsedPacket[packetType][k] );
+				}
 
-		lock( m_lUsedPacket[packetType] )
-		{
-			m_lUsedPacket[packetType].Clear();
+				m_lUsedPacket[packetType].Clear();
+			}
 		}
 	}
 }
