@@ -66,6 +66,7 @@ public class AnySocket
 		}
 		catch( System.Exception e )
 		{
+			m_result[(int)target] = ANY_NET_RESULT.FAIL;
 		}
 	}
 
