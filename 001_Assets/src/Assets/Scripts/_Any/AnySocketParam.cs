@@ -189,7 +189,7 @@ public class AnySocketParam
 				// 보낼 패킷이 1개 이상인데, Send 해야 하는 상황이 아니라면,
 				// Skip 해야 한다.
 				// 이것 안하면 Queue에 쌓여 있는 패킷이 전송되 버린다. 큰 문제다!!!!
-				if( m_lSendByte.Count > 1 && m_bSendable == false )
+				if( m_lSendByte.Count >= 1 && m_bSendable == false )
 					return false;
 			}
 
@@ -378,15 +378,22 @@ public class AnySocketParam
 					if( dwLength > 0 )
 					{
 						// 수신받은 패킷을 저장할 byte
-						byte[] pRecvByte = new byte[ m_recvByte.Length ];
+						byte[] pRecvByte = new byte[ dwLength ];
 						System.Buffer.BlockCopy(	m_recvByte, 0, 
 													pRecvByte, 0, 
-													m_recvByte.Length );
+													dwLength );
 
 						if( m_func_Recv != null )
 						{
 							m_func_Recv( m_type, pRecvByte );
 						}
+					}
+					else if( recvSock.SocketType == SocketType.Stream )
+					{
+						// 상대방이 연결을 종료했다.
+						m_bConnected = false;
+						Close() ;
+						return;
 					}
 
 					// 지속적인 Receive를 다시 건다.
