@@ -178,11 +178,11 @@ public class midetorSlidable : midetorUnity{
 			m_tAutoMoveTowardCursor = m_iNextCursor;
 			
 			// 반바퀴 도는 것 보정.. ex) 5 + 4.5 -> 5(133)
-			if( m_iNextCursor == 0 && ( m_tCursor > m_nItem - 1 || m_iCursor == m_nItem - 1 ) )
+			if( isLoopList && m_iNextCursor == 0 && ( m_tCursor > m_nItem - 1 || m_iCursor == m_nItem - 1 ) )
 			{
 				m_tAutoMoveTowardCursor = m_nItem;
 			}
-			else if( m_iNextCursor == m_nItem - 1 && ( m_tCursor < 0 || m_iCursor == 0 ) )
+			else if( isLoopList && m_iNextCursor == m_nItem - 1 && ( m_tCursor < 0 || m_iCursor == 0 ) )
 			{
 				m_tAutoMoveTowardCursor = -1;
 			}
@@ -250,7 +250,7 @@ public class midetorSlidable : midetorUnity{
 		if( isLoopList )
 		{
 			while( m_iNextCursor < 0 ) m_iNextCursor += m_nItem;
-			while( m_iNextCursor > m_nItem ) m_iNextCursor -= m_nItem;
+			while( m_iNextCursor >= m_nItem ) m_iNextCursor -= m_nItem;
 		}
 		else
 		{
