@@ -141,6 +141,9 @@ public class rsqSquareRenderable : rsqUnity {
 		
 		if (m_bShowFrame_Prev && !m_bShowFrame_Cur) {
 			noteMesh.Hide();
+			for (int i = 0; i < m_nNote; ++i) {
+				m_pRenderFrame_Prev[i] = false;
+			}
 		}
 		else if (m_iCurFrame != m_iPrevFrame) {
 
