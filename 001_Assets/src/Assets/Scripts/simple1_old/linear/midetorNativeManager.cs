@@ -246,7 +246,7 @@ public class midetorTouch
 	{
 		if( touchPhase == TouchPhase.Canceled ) return false;
 		
-		if ( m_bActive )
+		if ( m_bActive && m_pTouch.phase == touchPhase )
 		{
 			RaycastHit[] pRayHits = midetorFunc.GetRayHitColliders( m_pTouch.position );
 			if( pRayHits.Length > 0 )
@@ -971,6 +971,7 @@ public class midetorApplication
 				{
 					width = m_height_Original;
 					height = m_width_Original;
+					scaleRate = (float)height / (float)width;
 					isWidthLarger = false;
 				}
 
