@@ -47,7 +47,7 @@ public class rsqTUX_GraphGroup : rsqTUX_GroupBase
                     for (int i = 1; i < numSampleData - 1; i++)
                     {
                         fSampleStep = i * fStepCentor;
-                        iSampleStep = (int)(fSampleStep + 0.5f);
+                        iSampleStep = Math.Min((int)(fSampleStep + 0.5f), m_nRealData - 1);
                         m_lSampledData.Add(lRealData[iSampleStep]);
                     }
                     m_lSampledData.Add(lRealData[m_nRealData - 1]);
@@ -112,7 +112,7 @@ public class rsqTUX_GraphGroup : rsqTUX_GroupBase
                     fSampleIndex = i * fStepCentor;
 
                     iIndex1 = (int)fSampleIndex;
-                    iIndex2 = iIndex1 + 1;
+                    iIndex2 = Math.Min(iIndex1 + 1, m_nRealData - 1);
 
                     f2 = fSampleIndex - iIndex1;
                     f1 = 1 - f2;
@@ -124,7 +124,8 @@ public class rsqTUX_GraphGroup : rsqTUX_GroupBase
         }
         catch (Exception e)
         {
-
+            Debug.LogException(e);
+            return;
         }
 
         if (graphLine != null)
