@@ -12,6 +12,7 @@ public class NativeToolkitManager : MonoBehaviour {
 	{
 		if( _instance == null )
 		{
+			_instance = this;
             DontDestroyOnLoad( transform.gameObject );
 			gameObject.name = this.GetType().ToString();
 		}
