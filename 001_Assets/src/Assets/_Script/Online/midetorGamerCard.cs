@@ -255,8 +255,8 @@ public class midetorGamerCard : midetorUnity
         string path = "Image/GUI/Online/GamerCard/";
         switch (gamerCardType)
         {
-            case GAMER_CARD_TYPE.N_0_BIGINNER_TEST: path += "Round/"; break;
-            case GAMER_CARD_TYPE.N_1_BIGINNER_ROUND: path += "Test/"; break;
+            case GAMER_CARD_TYPE.N_0_BIGINNER_TEST: path += "Test/"; break;
+            case GAMER_CARD_TYPE.N_1_BIGINNER_ROUND: path += "Round/"; break;
             case GAMER_CARD_TYPE.N_2_BIGINNER_TEST2: path += "Test2/"; break;
             case GAMER_CARD_TYPE.N_3_BIGINNER_TEST3: path += "Test3/"; break;
             case GAMER_CARD_TYPE.B_0_BASIC_WHITE: path += "Basic/"; break;
