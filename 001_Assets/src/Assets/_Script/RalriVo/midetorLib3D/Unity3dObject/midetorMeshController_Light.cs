@@ -11,7 +11,7 @@ public class midetorMeshController_Light : midetorMeshController {
 	}
 
 	void Update() {
-		if( m_renderer.enabled ) {
+		if( m_renderer != null && m_renderer.enabled ) {
 			m_tAni += Time.deltaTime;
 			if( m_tAni > timeAnimation ) {
 				m_tAni -= timeAnimation;
