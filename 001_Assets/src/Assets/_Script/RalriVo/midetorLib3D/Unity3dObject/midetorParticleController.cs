@@ -46,6 +46,7 @@ public class midetorParticleController : midetorUnity {
 
 	void st_wait() {
 		if( m_bEmit ) {
+			m_bEmit = false;
 			ChangeObjState( (int)STATE.ST_LIVE );
 		}
 		else if( destroyAfterEffect && m_bEffectMoreOnce && m_particleEmitter.particleCount == 0 ) {
