@@ -769,7 +769,7 @@ public class scnGameResult_Master :midetorUnity {
 	{
 		switch( m_exitState)
 		{
-		case NEXT_STATE.SAVE:
+		case NEXT_STATE.MAIN_MENU:
 			midetorApplication.I.ChangeAppState( this, midetorDefine.LEVEL__MAIN_MENU);			
 			break;
 			
