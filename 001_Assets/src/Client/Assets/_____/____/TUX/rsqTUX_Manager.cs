@@ -521,7 +521,7 @@ public class rsqTUX_Manager : rsqUnity
 
 	public sTUX_GlobalColor GetGlobalColor(TUX_GLOBAL__COLOR_TYPE colorType)
 	{
-		return m_lGlobalColor[m_curGlobalColor];
+		return m_lGlobalColor[colorType];
 	}
 
 	public void SetTUXPresetReset()
