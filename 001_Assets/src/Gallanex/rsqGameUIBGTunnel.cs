@@ -379,7 +379,7 @@ public class rsqGameUIBGTunnel : rsqUnity
     {
         if (m_bgState == BOOST_BG_STATE.DARKEN)
         {
-            if (!tunnelMesh[m_iCurTunnelBG].IsAnimationEnd())
+            if (tunnelMesh[m_iCurTunnelBG].IsAnimationEnd())
             {
                 m_iCurTunnelBG = m_iNextTunnelBG;
                 for (int i = 0; i < tunnelMesh.Length; i++)
