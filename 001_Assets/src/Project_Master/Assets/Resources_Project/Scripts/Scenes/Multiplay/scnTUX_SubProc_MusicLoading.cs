@@ -242,7 +242,7 @@ public class scnTUX_SubProc_MusicLoading : rsqUnity
 			
 			ChangeObjState((int)STATE.ST_RESULT);
 		}
-		else if(rsqGameData.I.GetWWW_Skin() != null)
+		else if(rsqGameData.I.GetWWW_Skin() != null && rsqGameData.I.GetWWW_Skin().isDone)
 		{
 			if(rsqGameData.I.GetWWW_Skin().error == null)
 			{
