@@ -182,7 +182,7 @@ public class rsqSoundController : rsqUnity
 		{
 			m_audio = audio;
 		}
-		if (m_stPlay == BGM_PLAY_STATE.PLAY)
+		if (m_stPlay == BGM_PLAY_STATE.PLAY || m_stPlay == BGM_PLAY_STATE.PAUSE)
 		{
 			m_audio.Stop();
 			m_stPlay = BGM_PLAY_STATE.STOP;
