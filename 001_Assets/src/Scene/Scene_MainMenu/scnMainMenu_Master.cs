@@ -577,7 +577,7 @@ public class scnMainMenu_Master : midetorUnity
         }
         else
         {
-            if (midetorApplication.I.NATIVE.GetLoadingStatus() == LOAD_PROCESS_STATUS.COMPLETE)
+            if (midetorApplication.I.NATIVE.GetLoadingStatus() != LOAD_PROCESS_STATUS.LOADING)
             {
                 midetorApplication.I.NATIVE.HideAllView();
                 ChangeObjState((int)STATE.ST_LIVE);

@@ -1284,7 +1284,7 @@ public class scnTUXAddOn_TestUI_2_SelectMusic : midetorTUX_SlideListAddOn
 		}
 		else
 		{
-			if (midetorApplication.I.NATIVE.GetLoadingStatus() == LOAD_PROCESS_STATUS.COMPLETE)
+			if (midetorApplication.I.NATIVE.GetLoadingStatus() != LOAD_PROCESS_STATUS.LOADING)
 			{
 				midetorApplication.I.NATIVE.HideAllView();
 				

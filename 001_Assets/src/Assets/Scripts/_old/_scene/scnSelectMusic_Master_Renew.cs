@@ -639,7 +639,7 @@ public class scnSelectMusic_Master_Renew : midetorUnity {
         if ( m_bFirstFrame ) {
             midetorApplication.I.NATIVE.CreateLoginPage_WithWebView( m_bJoin );
         } else {
-            if ( midetorApplication.I.NATIVE.GetLoadingStatus() == LOAD_PROCESS_STATUS.COMPLETE ) {
+            if ( midetorApplication.I.NATIVE.GetLoadingStatus() != LOAD_PROCESS_STATUS.LOADING ) {
                 midetorApplication.I.NATIVE.HideAllView();
 
                 midetorApplication.I.NATIVE.ConnectNetwork();
