@@ -34,7 +34,7 @@ public class midetorMainBG_LaserController : midetorUnity
 		m_bAnimation = false;
 
 		AddState((int)STATE.ST_LIVE, new STATE_FUNC(st_live));
-		SetStartState(200);
+		SetStartState((int)STATE.ST_LIVE);
 	}
 
 	void st_live ()
