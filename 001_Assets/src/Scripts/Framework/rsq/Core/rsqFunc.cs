@@ -509,7 +509,7 @@ public static class rsqFunc
 					return false;
 				}
 			}
-			if(emailStr.Substring(i,1) == ".") {
+			if(emailStr.Substring(i,1) == "." && bMailFlag == true) {
 				if((bMailFlag == true) && GoodDot == 0) {
 					GoodDot = 1;
 				} else if((bMailFlag == true) && GoodDot > 0) {
