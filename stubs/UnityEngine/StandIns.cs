@@ -408,6 +408,8 @@ namespace UnityEngine
         }
         public bool Contains(string name) { return assets.ContainsKey(name); }
         public Object Load(string name) { return assets.TryGetValue(name, out Object o) ? o : null; }
+        // the asset the bundle was built around: the one named as the bundle, else its first
+        public Object mainAsset { get { if (assets.TryGetValue(name, out Object o)) return o; foreach (Object a in assets.Values) return a; return null; } }
         public void Unload(bool unloadAllLoadedObjects) { assets.Clear(); }
     }
 

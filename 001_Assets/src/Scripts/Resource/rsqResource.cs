@@ -69,6 +69,13 @@ public class rsqResource
 					Close();
 					m_www = new WWW("file://"+ fullFileName);
 					m_www.threadPriority = ThreadPriority.High;
+					m_assetBundle = m_www.assetBundle;
+					m_object = m_assetBundle.mainAsset;
+					if(m_object == null){
+						Close();
+						return 3;
+					}
+					m_bLoad = true;
 					return 1;
 				}else{
 					return 7;
@@ -95,7 +102,7 @@ public class rsqResource
 			AssetBundle newAssetBundle = (AssetBundle)Resources.Load(fileName);
 			m_object = newAssetBundle;
 			
-           if (func!=null) func(newAssetBundle, loadKey);
+           if (newAssetBundle != null && func!=null) func(newAssetBundle, loadKey);
 			bLoadComplete = true;
 
 		} else {
