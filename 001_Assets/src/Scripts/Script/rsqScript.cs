@@ -187,7 +187,7 @@ public class rsqScript {
 			if(arrDatas.Length != 2) return Vector2.zero;
 			
 			try{
-				return new Vector2(int.Parse(arrDatas[0]), int.Parse(arrDatas[1]));
+				return new Vector2(float.Parse(arrDatas[0]), float.Parse(arrDatas[1]));
 			}catch(System.Exception){
 				// error return
 				return Vector2.zero;
@@ -205,7 +205,7 @@ public class rsqScript {
 			if(arrDatas.Length != 3) return Vector3.zero;
 			
 			try{
-				return new Vector3(int.Parse(arrDatas[0]), int.Parse(arrDatas[1]), int.Parse(arrDatas[2]));
+				return new Vector3(float.Parse(arrDatas[0]), float.Parse(arrDatas[1]), float.Parse(arrDatas[2]));
 			}catch(System.Exception){
 				// error return
 				return Vector3.zero;
@@ -223,7 +223,7 @@ public class rsqScript {
 			if(arrDatas.Length != 4) return Vector4.zero;
 			
 			try{
-				return new Vector4(int.Parse(arrDatas[0]), int.Parse(arrDatas[1]), int.Parse(arrDatas[2]), int.Parse(arrDatas[3]));
+				return new Vector4(float.Parse(arrDatas[0]), float.Parse(arrDatas[1]), float.Parse(arrDatas[2]), float.Parse(arrDatas[3]));
 			}catch(System.Exception){
 				// error return
 				return Vector4.zero;
