@@ -209,7 +209,7 @@ public class rsqTUX_Proc_Option : rsqTUX_ProcBase {
                 for (int i = 0; i < label_Sound.Length; i++) {
                     AddCustomAni(rsqTUX_AnimationUnit.Create(label_Sound[i]).
                                     AddAni_Alpha(rsqTUX_AnimationUnit.MakeTimer_Linear(temp_Delay, temp_Duration), 0f, 1f).
-                                    AddAni_Translate(rsqTUX_AnimationUnit.MakeTimer_AccCurve(temp_Delay, temp_Duration, -1f), tagPos_Label_Game_Prev[i], tagPos_Label_Game_Cur[i])
+                                    AddAni_Translate(rsqTUX_AnimationUnit.MakeTimer_AccCurve(temp_Delay, temp_Duration, -1f), tagPos_Label_Sound_Prev[i], tagPos_Label_Sound_Cur[i])
                                     );
 
                     temp_Delay += 0.1f;
