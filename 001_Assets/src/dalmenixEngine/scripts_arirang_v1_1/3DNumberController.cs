@@ -65,6 +65,7 @@ public class rsq3DNumberController : rsqUnity {
 		
 		// 숫자 숨김
 		for(int i=0;i<m_nCipher;++i){
+			m_decimalPos[i] = decimalNumber[i].transform.position;
 			decimalNumber[i].Hide();
 		}
 		
