@@ -43,7 +43,7 @@ public class rsqAnimationController : MonoBehaviour {
 			m_animation.CrossFade(animationName, fadeTime);
 		}
 		
-		if(loop != WrapMode.Loop){
+		if(loop != WrapMode.Loop && startAnimation != null){
 			m_animation.CrossFadeQueued(startAnimation.name, fadeTime, QueueMode.CompleteOthers);
 		}
 	}
@@ -56,7 +56,7 @@ public class rsqAnimationController : MonoBehaviour {
 			m_animation.CrossFade(animationClip.name, fadeTime);
 		}
 		
-		if(loop != WrapMode.Loop){
+		if(loop != WrapMode.Loop && startAnimation != null){
 			m_animation.CrossFadeQueued(startAnimation.name, fadeTime, QueueMode.CompleteOthers);
 		}
 	}
@@ -69,7 +69,7 @@ public class rsqAnimationController : MonoBehaviour {
 			m_animation.CrossFadeQueued(animationName, fadeTime, QueueMode.CompleteOthers);
 		}
 		
-		if(loop != WrapMode.Loop){
+		if(loop != WrapMode.Loop && startAnimation != null){
 			m_animation.CrossFadeQueued(startAnimation.name, fadeTime, QueueMode.CompleteOthers);
 		}
 	}
@@ -82,7 +82,7 @@ public class rsqAnimationController : MonoBehaviour {
 			m_animation.CrossFadeQueued(animationClip.name, fadeTime, QueueMode.CompleteOthers);
 		}
 		
-		if(loop != WrapMode.Loop){
+		if(loop != WrapMode.Loop && startAnimation != null){
 			m_animation.CrossFadeQueued(startAnimation.name, fadeTime, QueueMode.CompleteOthers);
 		}
 	}
