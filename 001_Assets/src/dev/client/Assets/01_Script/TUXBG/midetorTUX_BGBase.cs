@@ -176,7 +176,7 @@ public class midetorTUX_BGBase : midetorUnity
 				}
 				else
 				{
-					m_curLight_Effect = midetorFunc.Interpolation_Acc( m_maxAni_ColorEffect , 1f , m_tAni_ColorEffect , m_tAni_Length_ColorEffect * 0.2f , 1 );
+					m_curLight_Effect = midetorFunc.Interpolation_Acc( m_maxAni_ColorEffect , 1f , m_tAni_ColorEffect - m_tAni_Length_ColorEffect * 0.2f , m_tAni_Length_ColorEffect * 0.8f , 1 );
 
 				}
 			}
