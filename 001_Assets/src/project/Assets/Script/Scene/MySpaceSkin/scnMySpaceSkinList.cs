@@ -211,6 +211,13 @@ public class scnMySpaceSkinList : rsqSlidable
 			}
 			else
 			{
+				if(m_lSortedSkin.Count == 0)
+				{
+					m_bLoad = true;
+					SetNumItems(m_lBtn.Count);
+					return;
+				}
+
 				m_iRealLoadSkin = m_iLoadSkin % m_lSortedSkin.Count;
 
 				if((m_iLoadSkin >= tags.Length) && (m_iRealLoadSkin == 0))
