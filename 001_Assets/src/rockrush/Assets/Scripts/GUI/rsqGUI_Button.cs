@@ -223,7 +223,12 @@ public class rsqGUI_Button : rsqUnity
 					{
 						if (m_stOn != GUI_BUTTON_STATE.OFF)
 						{
+							BUTTON_TOUCH_STATUS stButtonTouch = m_stButtonTouch;
 							Off();
+							if (m_stTouch == TOUCH_STATE.UP)
+							{
+								m_stButtonTouch = stButtonTouch;
+							}
 						}
 					}
 				}
