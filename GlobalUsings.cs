@@ -1,4 +1,4 @@
-// one class, two names (shared/gaps.md §1): each line joins the name that some files use to the class that is declared
+// one class, two names: each line joins the name that some files use to the class that is declared
 global using midetor3DTextController = rsq3DTextController;
 global using midetorAnimationController = rsqAnimationController;
 global using midetorBMSReader = rsqBMSReader;

@@ -2,7 +2,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// job 1: the start's own setup boots through splash, logo and opening to the main menu on the stand-ins; sent to the
+// the start's own setup boots through splash, logo and opening to the main menu on the stand-ins; sent to the
 // background, a boot scene waits in scnWait and comes back
 public class BootTests
 {

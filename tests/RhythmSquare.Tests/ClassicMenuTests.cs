@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// job 18: the classic main menu's entries chosen by taps on its list, and the option screen's back to the menu
+// the classic main menu's entries chosen by taps on its list, and the option screen's back to the menu
 public class ClassicMenuTests
 {
     // the menu as the scene set it up (touch areas of the centre button and the left arrow), live and past its fade-in

@@ -3,7 +3,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// jobs 2, 3, 9, 10, 11, 12: the main menu's screens, each reached by taps from the song list the boot ends on
+// the main menu's screens, each reached by taps from the song list the boot ends on
 public class MainMenuTests
 {
 	// the tool bar's menu items (rsqTUX_Proc_MainToolBar.MAIN_MENU_BTN)

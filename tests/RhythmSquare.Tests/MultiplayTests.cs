@@ -6,7 +6,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// job 13: online play through the screens against other phones (plain AnyClients) on the multiplayer stand-in: the room list
+// online play through the screens against other phones (plain AnyClients) on the multiplayer stand-in: the room list
 // add-on joins a room and is refused one that is gone, the chat room processor chats and readies, the game scene starts with the
 // other, plays the song sending its score and goes to the online result, whose processor shows the other's score. Only scene data
 // is built here: the TUX screens, the colour table and the game scene's objects.

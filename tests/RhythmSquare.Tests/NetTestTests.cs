@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// job 17: the network test screen through its own GUI buttons on the multiplayer stand-in
+// the network test screen through its own GUI buttons on the multiplayer stand-in
 public class NetTestTests
 {
     static scnNetTest_Master Open(AnyServer server, string id, string nick)

@@ -2,7 +2,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// job 5: in scnGameBase taps on time are judged and scored, a late tap is judged slow; no taps miss every note down to the
+// in scnGameBase taps on time are judged and scored, a late tap is judged slow; no taps miss every note down to the
 // game over; the pause button (or the phone sending the game to the background) holds the play and the pause panel's
 // Resume goes on
 public class PlayTests

@@ -2,7 +2,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// job 6: a cleared song reaches scnTUX_TestUI_3_GameResult, whose processor scnTUXProc_GameResult ranks the play, keeps the record in the
+// a cleared song reaches scnTUX_TestUI_3_GameResult, whose processor scnTUXProc_GameResult ranks the play, keeps the record in the
 // saved song data, sends SINGLE_RESULT to the web server stand-in and shows its reward (a cubic for a new best) on the top bar
 public class ResultTests
 {

@@ -4,7 +4,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// job 4: a song chosen from the song data goes through scnGameLoading to scnGameBase, whose note loader puts its chart's notes in the
+// a song chosen from the song data goes through scnGameLoading to scnGameBase, whose note loader puts its chart's notes in the
 // note list: E001 built in, and M900 bought and downloaded from the web server stand-in; a pack the server lacks, or one without
 // its chart, takes the load-failure route
 public class SongLoadTests

@@ -4,7 +4,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// job 8: the shop screens through their own buttons: a song bought with notes on the song screen's purchase panel (too few
+// the shop screens through their own buttons: a song bought with notes on the song screen's purchase panel (too few
 // notes refused there), points from the point shop through the store stand-in, which never pays, and a guest refused
 public class StoreTests
 {

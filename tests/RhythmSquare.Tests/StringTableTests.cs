@@ -1,6 +1,6 @@
 using Xunit;
 
-// job 15: the string tables shipped with the game, the language switched as the option screen switches it
+// the string tables shipped with the game, the language switched as the option screen switches it
 public class StringTableTests
 {
     [Fact]

@@ -1,7 +1,7 @@
 using StandIn;
 using Xunit;
 
-// job 7: on a first run the start's own boot plays scnGameTutorial on the shipped chart; eight taps on time clear it, then the game goes
+// on a first run the start's own boot plays scnGameTutorial on the shipped chart; eight taps on time clear it, then the game goes
 // on to scnTUX_Main and keeps the tutorial as seen
 public class TutorialTests
 {

@@ -1,7 +1,7 @@
 using StandIn;
 using Xunit;
 
-// job 16: packets through the game's network manager to the web game server stand-in and back
+// packets through the game's network manager to the web game server stand-in and back
 public class WebServerTests
 {
     [Fact]
