@@ -512,6 +512,12 @@ public class rsqFileMusicPack {
 		case MUSIC_SORT_WAY.POPULAR_DEC:	//인기도 순 등록, 구매 역순
 			SortList_POPULAR_DEC(currentDifficulty);
 			break;
+		case MUSIC_SORT_WAY.LEVEL_INC:
+			SortList_LEVEL_INC(currentDifficulty);
+			break;
+		case MUSIC_SORT_WAY.LEVEL_DEC:
+			SortList_LEVEL_DEC(currentDifficulty);
+			break;
 		}
 		
 		//중복된 노래를 제거한다.

@@ -158,7 +158,7 @@ public class scnSelectDifficulty_Master : midetorUnity
 
 				case NEXT_SCENE.TUTORIAL:
 				{
-					midetorApplication.I.ChangeAppState(this, midetorDefine.LEVEL__MAIN_MENU);
+					midetorApplication.I.ChangeAppState(this, midetorDefine.LEVEL__TUTORIAL);
 				}
 				break;
 			}

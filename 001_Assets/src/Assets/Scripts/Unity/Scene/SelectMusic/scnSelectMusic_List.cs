@@ -327,6 +327,17 @@ public class scnSelectMusic_List : rsqSlidable
 										(MUSIC_SORT_WAY.POPULAR_INC, 	
 										rsqGameData.I.GetCurrentBMSDifficulty());
 			break;
+		
+		case MUSIC_SORT_TYPE.LEVEL:
+			if (m_pSortMethod[(int)m_sortType] == MUSIC_SORT_METHOD.DEC)
+				m_lSortedMusic			= rsqFileMusicPack.I.GetSortedList
+										(MUSIC_SORT_WAY.LEVEL_DEC, 	
+										rsqGameData.I.GetCurrentBMSDifficulty());
+			else
+				m_lSortedMusic			= rsqFileMusicPack.I.GetSortedList
+										(MUSIC_SORT_WAY.LEVEL_INC, 	
+										rsqGameData.I.GetCurrentBMSDifficulty());
+			break;
 		}
 		
 		m_iLoadMusic			= 0;
@@ -350,6 +361,7 @@ public class scnSelectMusic_List : rsqSlidable
 			scnMusicUnitButton		tBtn;
 			
 			tBtn					= (scnMusicUnitButton)LoadUnity (preloadedMusicButton);
+			tBtn.SetMusicUnit (m_lSortedMusic[m_iLoadMusic], rsqGameData.I.GetCurrentBMSDifficulty(), !m_lSortedMusic[m_iLoadMusic].IsNeedToDownload());
 			tBtn.Hide ();
 			m_lBtn.Add(tBtn);
 			m_iLoadMusic ++;

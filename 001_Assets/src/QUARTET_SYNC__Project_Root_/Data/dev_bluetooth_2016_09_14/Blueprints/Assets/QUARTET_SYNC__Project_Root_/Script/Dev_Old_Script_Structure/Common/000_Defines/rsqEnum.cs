@@ -105,7 +105,10 @@ public enum MUSIC_SORT_WAY
     ORDER_DEC,
     POPULAR_INC,
     POPULAR_DEC,
-    THEME
+    THEME,
+
+    LEVEL_INC,
+    LEVEL_DEC
 }
 
 public enum MUSIC_SORT_IN_LIST
