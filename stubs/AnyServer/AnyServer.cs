@@ -14,9 +14,8 @@ using System.Threading;
 public class AnyServer : IDisposable
 {
     public const int DID = 1;
-    /// <summary>Milliseconds between two packets on one TCP connection: AnyClient reads each receive as one packet
-    /// (its converter parses a second packet in the same receive from the first one's bytes), so the server sends no packet
-    /// the client did not ask for on a connection where an answer may be on its way.</summary>
+    /// <summary>Milliseconds between two packets on one TCP connection: AnyClient parses each receive on its own (a packet
+    /// cut across two receives is not joined again), so the server sends each packet whole in a receive of its own.</summary>
     public static int SendGap = 100;
 
     public int BrouterPort_TCP { get; }

@@ -148,4 +148,14 @@ public class MultiplayTests
         }
         finally { Loop.End(); }	// the clients hang up before the stand-in stops
     }
+
+    // two packets that arrive in one read: each is parsed from its own bytes
+    [Fact]
+    public void TwoPacketsInOneReadAreParsedEachFromItsOwnPlace()
+    {
+        byte[] first = new AnyPacket_ANS__C_B__Regist { m_resultCode = 1, m_registedUID = 11 }.GetBytes();
+        byte[] second = new AnyPacket_ANS__C_B__Regist { m_resultCode = 2, m_registedUID = 22 }.GetBytes();
+        AnyPacketStruct read = new AnyPacketStruct { Packet = first.Concat(second).ToArray() };
+        Assert.Equal(new[] { 11, 22 }, new AnyCommonPacketConverter(4).Parse(read).Select(p => ((AnyPacket_ANS__C_B__Regist)p).m_registedUID));
+    }
 }

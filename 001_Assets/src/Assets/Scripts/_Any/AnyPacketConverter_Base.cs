@@ -48,7 +48,7 @@ public class AnyBasePacket
 
 	public virtual void SetPacketStruct( AnyPacketStruct packetStruct )
 	{
-		m_bufferOffset = 0;
+		m_bufferOffset = packetStruct.Offset;
 		
 		m_cmd = Parse_Int16( packetStruct );
 		m_length = Parse_Int16( packetStruct );
@@ -282,6 +282,7 @@ public class AnyPacketConverter
 					lpacketList.Add( newPacket ) ;
 
 					//	수신한 패킷의 구조체를 세팅한다
+					recvPacket.Offset = m_bufferOffset ;
 					newPacket.SetPacketStruct( recvPacket ) ;
 
 					m_bufferOffset += (int)newPacket.m_bufferLength ;

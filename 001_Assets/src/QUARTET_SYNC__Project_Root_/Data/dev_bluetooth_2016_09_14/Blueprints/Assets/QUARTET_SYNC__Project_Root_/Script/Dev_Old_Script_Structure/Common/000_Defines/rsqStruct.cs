@@ -17,4 +17,5 @@ public struct AVATAR_ABILITY
 public struct AnyPacketStruct
 {
     public Byte[] Packet;
+    public int Offset; // where this packet starts in Packet
 }
