@@ -276,7 +276,7 @@ public class rsqTUX_Proc_Option : rsqTUX_ProcBase {
     private void st_popup_retry() {
         if (m_bFirstFrame) {
             if (((SystemInfo.operatingSystem.Contains("Android") || (SystemInfo.operatingSystem.Contains("android"))) 
-                && ((SystemInfo.operatingSystem.Contains(" 3.")) || (SystemInfo.operatingSystem.Contains(" 4.")) || (SystemInfo.operatingSystem.Contains(" 5.")) || (SystemInfo.operatingSystem.Contains(" 6."))))) {
+                && (int.Parse("0" + System.Text.RegularExpressions.Regex.Match(SystemInfo.operatingSystem, @"API-(\d+)").Groups[1].Value) >= 14))) { // Android 4.0 (ICS) and later: API level 14 and up
                 m_bQualityChanged = true;
             }
             else {

@@ -960,7 +960,7 @@ public class midetorApplication
 	{
 		if( SystemInfo.operatingSystem.Contains( "Android" ) || SystemInfo.operatingSystem.Contains( "android" ) )
 		{
-			if( SystemInfo.operatingSystem.Contains( " 3." ) || SystemInfo.operatingSystem.Contains( " 4." ) || SystemInfo.operatingSystem.Contains( " 5." ) || SystemInfo.operatingSystem.Contains( " 6." ) )
+			if( int.Parse( "0" + System.Text.RegularExpressions.Regex.Match( SystemInfo.operatingSystem, @"API-(\d+)" ).Groups[1].Value ) >= 14 )	// Android 4.0 (ICS) and later: API level 14 and up
 			{
 				int width = m_width_Original;
 				int height = m_height_Original;
