@@ -325,10 +325,13 @@ namespace UnityEngine
     }
 
     // plays nothing: a looping animation plays until stopped, any other is over once its clip's length has passed
-    public class Animation : Behaviour
+    public class AnimationState { public string name { get; set; } }
+
+    public class Animation : Behaviour, System.Collections.IEnumerable
     {
         bool m_playing;
         float m_start, m_length;
+        string m_name;
         public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
         public bool animateOnlyIfVisible { get; set; } = true;
@@ -337,6 +340,7 @@ namespace UnityEngine
         {
             m_playing = true;
             m_start = Time.time;
+            m_name = name ?? clip?.name;
             m_length = clip != null && (name == null || clip.name == name) ? clip.length : 0f;
         }
         public bool Play() { Begin(null); return true; }
@@ -346,6 +350,9 @@ namespace UnityEngine
         public void CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { if (!isPlaying) Begin(animation); }
         public void Rewind() { m_start = Time.time; }
         public void Stop() { m_playing = false; }
+        public bool IsPlaying(string name) { return isPlaying && m_name == name; }
+        // the states of its clips: the stand-in keeps only the one last played
+        public System.Collections.IEnumerator GetEnumerator() { if (m_name != null) yield return new AnimationState { name = m_name }; }
     }
 
     // ---- physics: nothing to hit ----

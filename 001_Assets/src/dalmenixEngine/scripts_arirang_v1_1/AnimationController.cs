@@ -106,6 +106,9 @@ public class rsqAnimationController : MonoBehaviour {
 
 	public string GetCurrentAnimationName(){
 	
+		foreach(AnimationState state in m_animation){
+			if(m_animation.IsPlaying(state.name)) return state.name;
+		}
 		return m_animation.clip.name;
 	}
 	
