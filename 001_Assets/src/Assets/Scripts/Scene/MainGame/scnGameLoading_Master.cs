@@ -116,6 +116,11 @@ public class scnGameLoading_Master : midetorUnity
 		{
 			midetorApplication.I.NATIVE.ShowLoadingIndicator();
 
+			// the song to play and whether its file is here already (embedded, or in Documents and up to date)
+			m_MID = midetorGameData.I.GetMusicID();
+			m_bDownloaded = midetorGameData.I.GetMusicResSrcType() == (int) RES_SRC_TYPE.EMBED ||
+							( midetorResource.I.IsFileExistInDocumentsFolder(midetorGameData.I.GetFileNamePack()) && !midetorGameData.I.IsMusicNeedDownload() );
+
 			if ( m_bDownloaded == true )
 			{
 				ChangeObjState((int)STATE.ST_READY_TO_LOAD);
