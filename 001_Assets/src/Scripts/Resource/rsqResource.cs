@@ -342,6 +342,7 @@ public class rsqResource
                 string fullFileName = rsqApplication.I.DocumentPath + "/" + assetbundleFileName + ".unity3d";
 				if(IsFileExist(fullFileName)){
 					// File Open
+					Close();
 					m_www = new WWW("file://"+ fullFileName);
 					m_www.threadPriority = ThreadPriority.High;
 					
